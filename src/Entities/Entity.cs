@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Telretor.Application.Entities
+{
+	using Application;
+	/// <summary>
+	/// A Node that holds the shared Controller reference.
+	/// </summary>
+	public class Entity : Node
+	{
+		[Header("Entity references")]
+		public Controller controller;
+	}
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Telretor.Utils;
 
 namespace Telretor.Application
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Audio;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities
 {

@@ -6,6 +6,7 @@ using Telretor;
 using Telretor.Application;
 using Telretor.Application.Entities;
 using Telretor.Application.Misc;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities {
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities
 {
@@ -159,7 +160,7 @@ namespace Telretor.Application.Entities
 		}
 		protected virtual void UpdateColor()
 		{
-			SetColor(controller.control.GetColor());
+			SetColor(controller.environment.GetColor());
 		}
 		protected override void Update()
 		{

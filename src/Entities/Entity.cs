@@ -1,4 +1,5 @@
 using UnityEngine;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities
 {

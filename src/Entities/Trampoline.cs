@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using Telretor.Entities;
 
 namespace Telretor.Application.Entities
 {

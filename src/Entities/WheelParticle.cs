@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
-using Task = Telretor.Timer.Task;
 
 namespace Telretor.Application.Entities
 {

@@ -4,8 +4,6 @@
  */
 using UnityEngine;
 using Telretor.Entities;
-using Task = Telretor.Timer.Task;
-using Telretor.Timer;
 
 namespace Telretor.Application.Generators
 {

@@ -10,7 +10,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
-using Task = Telretor.Timer.Task;
 using Telretor.Application.Entities;
 
 namespace Telretor.Application.Generators

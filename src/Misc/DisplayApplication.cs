@@ -6,7 +6,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
-using Task = Telretor.Timer.Task;
 
 namespace Telretor.Application.Misc
 {

@@ -4,9 +4,7 @@
  */
 using UnityEngine;
 using Telretor.Entities;
-using Task = Telretor.Timer.Task;
 using Telretor.Application.Entities;
-using Telretor.Application.Controllers;
 using DG.Tweening;
 
 namespace Telretor.Application.Misc

@@ -146,7 +146,7 @@ namespace Telretor.Application.Misc
 
                                     if (this.controller.controllers.store.GetCurrencyItemsCount(Item.Type.NONE, false) > 0)
                                     {
-                                        this.controller.popups.unlock.random.Show(null);
+                                        this.controller.popups.unlock.random.Show(this.controller.controllers.store.GetCurrencyItemsCount(Item.Type.BALL, false) > 0 ? Item.Type.BALL : Item.Type.PLATE, null, false);
                                     }
                                     else
                                     {

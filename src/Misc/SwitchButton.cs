@@ -9,7 +9,6 @@ using UnityEngine;
 using DG.Tweening;
 
 using Telretor.Audio;
-using Telretor.Loaders;
 using Telretor.Popups;
 using Telretor.Entities;
 

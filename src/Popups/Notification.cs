@@ -6,7 +6,6 @@ using UnityEngine;
 using DG.Tweening;
 
 using Telretor.Audio;
-using Telretor.Loaders;
 using Telretor.Popups;
 using Telretor.Entities;
 using Telretor.Application.Misc;

@@ -1,9 +1,7 @@
 using System;
 using DG.Tweening;
 using Telretor.Application.Misc;
-using Telretor.Application.Player;
 using Telretor.Entities;
-using Telretor.Tracking;
 using UnityEngine;
 
 namespace Telretor.Application.Popups

@@ -1,11 +1,10 @@
 namespace Telretor.Application.Screens {
 	using System;
+	using Math = Telretor.Math;
 	using UnityEngine;
 	using Telretor.Application.Popups;
 	using Telretor.Entities;
 	using DG.Tweening;
-	using Telretor.Application.Processes;
-	using World.Public;
 
 	/// <summary>
 	/// End-of-round screen. CustomShow builds and animates it in, CustomHide animates it out, and

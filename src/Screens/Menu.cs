@@ -10,7 +10,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
-using Telretor.Application.Helpers;
 using Telretor.Audio;
 
 namespace Telretor.Application.Screens

@@ -11,7 +11,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Telretor.Entities;
-using Telretor.Application.Helpers;
 using Telretor.Application.Misc;
 
 namespace Telretor.Application.Screens

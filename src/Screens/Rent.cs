@@ -3,9 +3,7 @@ using Telretor.Entities;
 using UnityEngine;
 using DG.Tweening.Core;
 using Telretor.Application.Popups;
-using Telretor.Application.UI;
 using Telretor.Audio;
-using Telretor.Procedurals;
 
 namespace Telretor.Application.Screens {
     public partial class Rent : Screen {

@@ -4,9 +4,7 @@ using Telretor.Utils;
 using System;
 using UnityEngine;
 using Telretor.Application.Popups;
-using Telretor.Application.UI;
 using Telretor.Audio;
-using Telretor.Procedurals;
 
 namespace Telretor.Application.Screens {
     public class Revive : Screen {

@@ -1,0 +1,12 @@
+/*
+ * Data read from the JSON text assets in Resources.
+ */
+using UnityEngine;
+
+namespace Telretor
+{
+	public static class Json
+	{
+		public static T Get<T>(string key) => JsonUtility.FromJson<T>(Resources.Load<TextAsset>(key).text);
+	}
+}

@@ -39,13 +39,13 @@ namespace Telretor.Application
 		/// <summary>
 		/// The palette entry the course is drawn in now.
 		/// </summary>
-		protected int color;
+		protected int current;
 
 		#region Colors
 
-		public virtual Color GetColor()
+		public new virtual Color GetColor()
 		{
-			return colors[color];
+			return colors[current];
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace Telretor.Application
 
 		public virtual void UpdateColor()
 		{
-			color = (color + 1) % colors.Length;
+			current = (current + 1) % colors.Length;
 			controller.controllers.notifications.Show(ControllerNotifications.Type.COLOR);
 		}
 

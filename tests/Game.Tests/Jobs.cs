@@ -1,0 +1,221 @@
+using System.Linq;
+using UnityEngine;
+using Telretor.Entities;
+using Telretor.Application;
+using Telretor.Application.Misc;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// One short test a job, from the start of the game, as the player walks it.
+	/// </summary>
+	public class Jobs : Play
+	{
+		[Fact]
+		public void StartShowsTheDailyLadderWhenDueElseTheMenu()
+		{
+			Start();
+			Assert.Equal(Controller.State.PROMOTION, c.state);
+			Assert.True(((Button)c.screens.promotion.element1).IsInteractive());
+
+			StartAtMenu(("values.score.best", 42));
+			Assert.Equal(Controller.State.MENU, c.state);
+			Assert.True(Shown(c.screens.menu.name));
+			Assert.Equal("42", ((DisplayScore)c.screens.menu.score).text.text);
+			Assert.All(new[] { c.screens.menu.buttons.start, c.screens.menu.buttons.store, c.screens.menu.buttons.more }, button => Assert.True(button.IsInteractive()));
+		}
+
+		[Fact]
+		public void ARunRollsSteersScoresAndEndsInAFall()
+		{
+			StartAtMenu();
+			Run();
+			Assert.Contains(c.elements.plate.GetElements(), plate => plate.states.create);
+			Input.Move(900);
+			Wait(1);
+			Assert.True(c.character.transform.position.x > 1);
+			Assert.True(c.cameras.parent.transform.position.x > 0);
+			Assert.True(c.cameras.parent.transform.position.z > 5);
+			int score = Score;
+			Wait(0.5);
+			Assert.True(Score > score && score > 0);
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+		}
+
+		[Fact]
+		public void PauseStopsTheRunAndResumesRestartsOrLeaves()
+		{
+			StartAtMenu();
+			Run();
+			Tap(c.screens.game.buttons.pause);
+			Assert.True(Shown(c.popups.pause));
+			int score = Score;
+			Wait(1);
+			Assert.Equal(score, Score);
+			Tap(c.popups.pause.buttons.resume);
+			Wait(0.5);
+			Assert.True(Score > score);
+
+			Wait(0.5);
+			Tap(c.screens.game.buttons.pause);
+			Tap(c.popups.pause, "buttons.restart");
+			Wait(0.5);
+			Assert.Equal(Controller.State.GAME, c.state);
+			Assert.True(Score < 40);
+
+			Tap(c.screens.game.buttons.pause);
+			Tap(c.popups.pause, "buttons.menu");
+			WaitFor(Controller.State.MENU, 2);
+		}
+
+		[Fact]
+		public void AFirstLossOffersOneReviveThatKeepsTheScore()
+		{
+			StartAtMenu();
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			int score = Score;
+			Tap(c.screens.revive.buttons.action);
+			WaitFor(Controller.State.GAME, 2);
+			Assert.True(Score >= score);
+			Lose();
+			WaitFor(Controller.State.FINISH, 3);
+		}
+
+		[Fact]
+		public void TheFinishScreenShowsTheRunAndOffersVideoShareAndRestart()
+		{
+			StartAtMenu(("values.score.best", 5));
+			c.screens.finish.counterVideoButton = 0;
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			Wait(2.7);
+			Tap(c.screens.revive.buttons.close);
+			WaitFor(Controller.State.FINISH, 2);
+			Wait(1.5);
+			var finish = c.screens.finish;
+			Assert.Equal(Score.ToString(), finish.texts.score.text);
+			Assert.Equal(Score.ToString(), ((DisplayScore)finish.score).text.text);
+			Assert.True(Shown(finish.missions));
+
+			int coins = Coins;
+			Tap(finish.buttons.video);
+			Wait(1);
+			Assert.Equal(coins + 50, Coins);
+
+			float x = finish.buttons.share.transform.localPosition.x;
+			Tap(finish.buttons.share);
+			Wait(0.1);
+			Assert.NotEqual(x, finish.buttons.share.transform.localPosition.x);
+			Wait(0.5);
+			Assert.Equal(x, finish.buttons.share.transform.localPosition.x, 3);
+
+			Tap(finish.buttons.restart);
+			WaitFor(Controller.State.GAME, 2);
+			Assert.InRange(Score, 0, 10);
+		}
+
+		[Fact]
+		public void AMissionCountsProgressPaysItsRewardAndTheNextOneStarts()
+		{
+			StartAtMenu(("missions.1.type", (int)Mission.Type.SCORE), ("missions.1.values.complete", 30));
+			Run();
+			Wait(1);
+			Assert.Equal(Mission.State.COMPLETE, c.controllers.mission.GetCurrentMission().state);
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			Wait(2.7);
+			Tap(c.screens.revive.buttons.close);
+			Wait(3.5);
+			int coins = Coins;
+			Assert.True(Shown(c.popups.currency.mission));
+			Tap(c.popups.currency.mission.buttons.close);
+			WaitFor(Controller.State.FINISH, 2);
+			Assert.Equal(2, c.controllers.mission.GetCurrentMissionIndex());
+			Assert.Equal(coins, Coins);
+			Assert.True(Coins >= 30);
+		}
+
+		[Fact]
+		public void AMissionTriedMoreThanFourTimesCanBeSkippedByVideo()
+		{
+			StartAtMenu(("missions.1.values.attempts", 4));
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			Wait(2.7);
+			Tap(c.screens.revive.buttons.close);
+			WaitFor(Controller.State.FINISH, 2);
+			var missions = (DisplayMissions)c.screens.finish.missions;
+			Wait(2.5);
+			Tap(missions.buttons.skip);
+			Wait(2.5);
+			Assert.Equal(2, c.controllers.mission.GetCurrentMissionIndex());
+			Assert.Equal(0, c.controllers.mission.GetCompleteMissions());
+			Assert.Equal(c.controllers.mission.GetCurrentMissionDescription(), missions.texts.description.text);
+		}
+
+		[Fact]
+		public void TheStoreSellsSelectsAndRefusesAndTheNextRunShowsTheBall()
+		{
+			StartAtMenu(("values.currency", 300));
+			Tap(c.screens.menu.buttons.store);
+			WaitFor(Controller.State.STORE, 2);
+			Wait(1);
+			var tiles = c.screens.store.elements.GetElements().Cast<DisplayStoreElement>().ToList();
+			DisplayStoreElement ball3 = tiles.First(tile => tile.GetItem().type == Item.Type.BALL && tile.GetItem().index == 3);
+			DisplayStoreElement ball5 = tiles.First(tile => tile.GetItem().type == Item.Type.BALL && tile.GetItem().index == 5);
+
+			Tap(ball5);
+			Assert.Equal(300, Coins);
+			Assert.Equal(Item.State.LOCKED, ball5.GetItem().state);
+
+			Tap(ball3);
+			Assert.Equal(200, Coins);
+			Assert.Equal(Item.State.SELECTED, ball3.GetItem().state);
+			Assert.Equal(3, c.controllers.store.GetCurrentIndex(Item.Type.BALL));
+			Wait(1);
+			Tap(c.popups.unlock.index.buttons.close);
+
+			Tap(c.screens.store.buttons.video);
+			Wait(1);
+			Assert.Equal(250, Coins);
+
+			Tap(c.screens.store.buttons.close);
+			WaitFor(Controller.State.MENU, 2);
+			Run();
+			Assert.Equal("Balls/3", c.character.path);
+		}
+
+		[Fact]
+		public void SettingsSwitchesAreKeptAndPurchasesAreRefused()
+		{
+			StartAtMenu();
+			Tap(c.screens.menu.buttons.more);
+			WaitFor(Controller.State.MORE, 2);
+			Wait(1);
+			Tap(c.screens.more.buttons.sound);
+			Assert.Equal(Telretor.Audio.Sound.State.DISABLE, Telretor.Audio.Sound.state);
+			Assert.False(c.screens.more.buttons.ad.IsInteractive());
+			float x = c.screens.more.buttons.restore.transform.localPosition.x;
+			Tap(c.screens.more.buttons.restore);
+			Wait(0.1);
+			Assert.NotEqual(x, c.screens.more.buttons.restore.transform.localPosition.x);
+			Tap(c.screens.more.buttons.facebook);
+			Assert.Contains("OpenFacebook", log.ToString());
+			Wait(1);
+			Tap(c.screens.more.buttons.close);
+			WaitFor(Controller.State.MENU, 2);
+
+			StartAtMenu();
+			Tap(c.screens.menu.buttons.more);
+			Wait(1);
+			Assert.Equal(SwitchButton.State.DISABLE, c.screens.more.buttons.sound.state);
+			Assert.Equal(SwitchButton.State.ENABLE, c.screens.more.buttons.music.state);
+		}
+	}
+}

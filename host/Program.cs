@@ -55,11 +55,20 @@ namespace Host
 			return float.Parse(text, CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>
+		/// Game time keeps pace with the clock, as on a device, so the countdowns move.
+		/// </summary>
 		static void Wait(float seconds)
 		{
-			for (int i = (int)MathF.Round(seconds / frame); i > 0; i--)
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= (int)MathF.Round(seconds / frame); i++)
 			{
 				Engine.Step(frame);
+				int ahead = (int)(i * frame * 1000 - clock.ElapsedMilliseconds);
+				if (ahead > 0)
+				{
+					System.Threading.Thread.Sleep(ahead);
+				}
 			}
 		}
 

@@ -99,6 +99,13 @@ namespace Telretor.Application
 					ChangeState(screens.promotion.State() ? State.PROMOTION : State.MENU);
 				break;
 				case State.MENU:
+					// A run paused and left through the settings ends here.
+					if(paused)
+					{
+						Resume();
+						popups.pause.Hide();
+						screens.game.Hide();
+					}
 					control.OnMenu(); counter.OnMenu(); character.OnMenu(); controllers.mission.OnMenu();
 					screens.menu.Show();
 				break;
@@ -113,10 +120,12 @@ namespace Telretor.Application
 					{
 						environment.Reset();
 					}
-					control.OnGame(); counter.OnGame(); character.OnGame(); controllers.mission.OnGame();
+					control.OnGame(); counter.OnGame(); character.OnGame();
 					screens.game.Show();
+					// A revive goes on with the same game.
 					if(p != State.REVIVE)
 					{
+						controllers.mission.OnGame();
 						Music.Fade(environment.audio.game, 1, 0, 1, source => { }, true);
 					}
 				break;

@@ -290,7 +290,7 @@ namespace Telretor.Application.Screens
         /// </summary>
         protected virtual void UpdateAd ()
         {
-            if (AdsManager.Instance.HasRemoveAd())
+            if (!AdsManager.Instance.HasRemoveAd())
             {
                 this.buttons.ad.SetInteractions(true);
                 this.buttons.ad.SetColor(1, 0.7254901960784313, 0);

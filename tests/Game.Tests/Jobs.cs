@@ -200,11 +200,15 @@ namespace Game.Tests
 			Wait(1);
 			Tap(c.screens.more.buttons.sound);
 			Assert.Equal(Telretor.Audio.Sound.State.DISABLE, Telretor.Audio.Sound.state);
-			Assert.False(c.screens.more.buttons.ad.IsInteractive());
 			float x = c.screens.more.buttons.restore.transform.localPosition.x;
 			Tap(c.screens.more.buttons.restore);
 			Wait(0.1);
 			Assert.NotEqual(x, c.screens.more.buttons.restore.transform.localPosition.x);
+			x = c.screens.more.buttons.ad.transform.localPosition.x;
+			Tap(c.screens.more.buttons.ad);
+			Wait(0.1);
+			Assert.NotEqual(x, c.screens.more.buttons.ad.transform.localPosition.x);
+			Assert.False(AdsManager.Instance.HasRemoveAd());
 			Tap(c.screens.more.buttons.facebook);
 			Assert.Contains("OpenFacebook", log.ToString());
 			Wait(1);
@@ -216,6 +220,113 @@ namespace Game.Tests
 			Wait(1);
 			Assert.Equal(SwitchButton.State.DISABLE, c.screens.more.buttons.sound.state);
 			Assert.Equal(SwitchButton.State.ENABLE, c.screens.more.buttons.music.state);
+		}
+
+		/// <summary>
+		/// A finish reached with no coins and no video due, so the wheel's slot is free.
+		/// </summary>
+		void Finish()
+		{
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			Wait(2.7);
+			Tap(c.screens.revive.buttons.close);
+			WaitFor(Controller.State.FINISH, 2);
+			Wait(1.5);
+		}
+
+		[Fact]
+		public void ThePrizeWheelSpinsOnceAndPaysItsSlice()
+		{
+			StartAtMenu();
+			Finish();
+			int coins = Coins;
+			Tap(c.screens.finish.buttons.wheel);
+			WaitFor(Controller.State.WHEEL, 1);
+			Wait(0.5);
+			Tap(c.screens.wheel.buttons.action);
+			Assert.False(Shown(c.screens.wheel.buttons.action));
+			Wait(6);
+			int owned = c.controllers.store.GetItemsCount(Item.Type.BALL, Item.Category.CURRENCY, true) + c.controllers.store.GetItemsCount(Item.Type.PLATE, Item.Category.CURRENCY, true);
+			Assert.True(Coins > coins || owned == 3, "no prize");
+			// Wall-clock time: a spin a moment ago leaves six hours or just under.
+			Assert.Matches("^0(5:59|6:00):", Child<Text>(c.screens.wheel.counter, "text").text);
+			Assert.False(Shown(c.screens.wheel.buttons.action));
+			Tap(c.screens.wheel.buttons.close);
+			WaitFor(Controller.State.FINISH, 1);
+		}
+
+		[Fact]
+		public void TheDailyLadderGivesTheDaysCoins()
+		{
+			Start();
+			var day1 = (DisplayPromotionElement)c.screens.promotion.element1;
+			Tap(day1);
+			Wait(1);
+			Assert.Equal(50, Coins);
+			Assert.False(day1.IsInteractive());
+			Tap(c.screens.promotion.buttons.close);
+			WaitFor(Controller.State.MENU, 2);
+		}
+
+		[Fact]
+		public void TheGiftCountsDownThenGivesCoinsAndAVideoGivesMore()
+		{
+			StartAtMenu();
+			Finish();
+			var gift = (PresentButton)c.screens.finish.buttons.present;
+			Assert.Matches("^0(4:5|5:00)", gift.text1.text);
+			PlayerPrefs.SetInt("present.time.current", Telretor.Times.Now() - 400);
+			Wait(0.1);
+			int coins = Coins;
+			Tap(gift);
+			Wait(1);
+			Assert.Equal(coins + 50, Coins);
+			Wait(2);
+			Tap(c.popups.currency.present.buttons.action);
+			Wait(1);
+			Assert.Equal(coins + 100, Coins);
+		}
+
+		[Fact]
+		public void NoticesOfABestScoreAColourAndAMissionLeaveByThemselves()
+		{
+			StartAtMenu(("values.score.best", 10), ("missions.1.type", (int)Mission.Type.GAMES), ("missions.1.values.complete", 1));
+			Run();
+			Assert.True(Shown(c.controllers.notifications.mission));
+			Wait(1);
+			Assert.True(Shown(c.controllers.notifications.score));
+			Wait(2.5);
+			Assert.False(Shown(c.controllers.notifications.score));
+
+			// Paused, so no landing of the ball pays a combo of its own meanwhile.
+			Tap(c.screens.game.buttons.pause);
+			c.counter.OnTimeFinish();
+			Wait(2.5);
+			Color color = c.environment.GetColor();
+			for (int i = 0; i < 30 && c.environment.GetColor().Equals(color); i++)
+			{
+				c.counter.OnTimeStart();
+				c.counter.OnTimeFinish();
+			}
+			Assert.NotEqual(color, c.environment.GetColor());
+			Wait(1);
+			Assert.True(Shown(c.controllers.notifications.color));
+			Wait(2.5);
+			Assert.False(Shown(c.controllers.notifications.color));
+		}
+
+		[Fact]
+		public void TheSettingsScreenOpensAnotherApp()
+		{
+			StartAtMenu();
+			Tap(c.screens.menu.buttons.more);
+			Wait(1);
+			var application = (DisplayApplication)c.screens.more.application;
+			Assert.Contains(application.text.text, new[] { "Color Jump", "Tile Rush", "Orbit Dash" });
+			Tap(application);
+			Assert.Contains("OpenApplication", log.ToString());
 		}
 	}
 }

@@ -222,20 +222,6 @@ namespace Game.Tests
 			Assert.Equal(SwitchButton.State.ENABLE, c.screens.more.buttons.music.state);
 		}
 
-		/// <summary>
-		/// A finish reached with no coins and no video due, so the wheel's slot is free.
-		/// </summary>
-		void Finish()
-		{
-			Run();
-			Lose();
-			WaitFor(Controller.State.REVIVE, 3);
-			Wait(2.7);
-			Tap(c.screens.revive.buttons.close);
-			WaitFor(Controller.State.FINISH, 2);
-			Wait(1.5);
-		}
-
 		[Fact]
 		public void ThePrizeWheelSpinsOnceAndPaysItsSlice()
 		{

@@ -129,5 +129,20 @@ namespace Game.Tests
 			Input.Release();
 			WaitFor(Controller.State.LOSE);
 		}
+
+		/// <summary>
+		/// A run lost, the revive declined: the finish screen, built in full. With no coins and no
+		/// video due, its slot offers the wheel.
+		/// </summary>
+		protected void Finish()
+		{
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			Wait(2.7);
+			Tap(c.screens.revive.buttons.close);
+			WaitFor(Controller.State.FINISH, 2);
+			Wait(1.5);
+		}
 	}
 }

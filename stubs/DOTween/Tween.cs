@@ -40,11 +40,9 @@ namespace DG.Tweening
 		public void Play() { playing = true; }
 		public void Pause() { playing = false; }
 		public bool IsActive() { return active; }
-		public bool IsPlaying() { return active && playing; }
 
-		public void Kill(bool complete = false)
+		public void Kill()
 		{
-			if(complete && active) { playing = true; Run(float.PositiveInfinity); }
 			Stop();
 		}
 

@@ -1,15 +1,10 @@
-// Stands in for the Unity engine's Debug, Application, Handheld and SystemInfo: the device's
+// Stands in for the Unity engine's Debug, Handheld and SystemInfo: the device's
 // answers go to standard output, and vibration is supported.
 namespace UnityEngine
 {
 	public static class Debug
 	{
 		public static void Log(object message) => System.Console.WriteLine(message);
-	}
-
-	public static class Application
-	{
-		public static void OpenURL(string url) => System.Console.WriteLine("OpenURL: " + url);
 	}
 
 	public static class Handheld

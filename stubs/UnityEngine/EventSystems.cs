@@ -23,7 +23,6 @@ namespace UnityEngine.Events
 		internal readonly List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveAllListeners() => calls.Clear();
 
 		public void Invoke()
 		{

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		public float volume = 1;
 		public float pitch = 1;
-		public bool mute;
-		public bool loop;
 
 		public bool isPlaying { get; private set; }
 

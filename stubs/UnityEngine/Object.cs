@@ -113,19 +113,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => Find<T>(gameObject, includeInactive);
-
-		static T Find<T>(GameObject o, bool includeInactive)
-		{
-			if (!includeInactive && !o.activeInHierarchy)
-				return default;
-			var c = o.GetComponent<T>();
-			foreach (Transform t in o.transform)
-				if (c == null)
-					c = Find<T>(t.gameObject, includeInactive);
-			return c;
-		}
 	}
 
 	public class Behaviour : Component
@@ -200,7 +187,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		#endregion
 	}

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true;
 		public bool isKinematic;
 	}
 
@@ -19,7 +18,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public Rigidbody attachedRigidbody
+		internal Rigidbody attachedRigidbody
 		{
 			get
 			{
@@ -89,8 +88,7 @@ namespace UnityEngine
 			foreach (var body in bodies)
 				if (!body.isKinematic)
 				{
-					if (body.useGravity)
-						body.velocity += gravity * dt;
+					body.velocity += gravity * dt;
 					body.transform.position += body.velocity * dt;
 				}
 			var colliders = Engine.components.OfType<Collider>().Where(c => c.Live).ToList();

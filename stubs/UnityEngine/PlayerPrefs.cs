@@ -19,9 +19,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var value) ? value : defaultValue;
 		public static void SetInt(string key, int value) => Values[key] = value;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void Save() => File.WriteAllText(Location, JsonSerializer.Serialize(Values));
-		public static void DeleteAll() => Values.Clear();
 
 		internal static void Reset() => cache = null;
 	}

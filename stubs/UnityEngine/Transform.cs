@@ -17,8 +17,6 @@ namespace UnityEngine
 		#region Hierarchy
 
 		public Transform parent { get => parentTransform; set => SetParent(value); }
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public void SetParent(Transform p, bool worldPositionStays = true)

@@ -90,13 +90,7 @@ namespace Game.Tests
 		{
 			StartAtMenu(("values.score.best", 5));
 			c.screens.finish.counterVideoButton = 0;
-			Run();
-			Lose();
-			WaitFor(Controller.State.REVIVE, 3);
-			Wait(2.7);
-			Tap(c.screens.revive.buttons.close);
-			WaitFor(Controller.State.FINISH, 2);
-			Wait(1.5);
+			Finish();
 			var finish = c.screens.finish;
 			Assert.Equal(Score.ToString(), finish.texts.score.text);
 			Assert.Equal(Score.ToString(), ((DisplayScore)finish.score).text.text);
@@ -144,14 +138,9 @@ namespace Game.Tests
 		public void AMissionTriedMoreThanFourTimesCanBeSkippedByVideo()
 		{
 			StartAtMenu(("missions.1.values.attempts", 4));
-			Run();
-			Lose();
-			WaitFor(Controller.State.REVIVE, 3);
-			Wait(2.7);
-			Tap(c.screens.revive.buttons.close);
-			WaitFor(Controller.State.FINISH, 2);
+			Finish();
 			var missions = (DisplayMissions)c.screens.finish.missions;
-			Wait(2.5);
+			Wait(1);
 			Tap(missions.buttons.skip);
 			Wait(2.5);
 			Assert.Equal(2, c.controllers.mission.GetCurrentMissionIndex());

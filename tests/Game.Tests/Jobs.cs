@@ -120,10 +120,7 @@ namespace Game.Tests
 			Run();
 			Wait(1);
 			Assert.Equal(Mission.State.COMPLETE, c.controllers.mission.GetCurrentMission().state);
-			Lose();
-			WaitFor(Controller.State.REVIVE, 3);
-			Wait(2.7);
-			Tap(c.screens.revive.buttons.close);
+			LoseAndDecline();
 			Wait(3.5);
 			int coins = Coins;
 			Assert.True(Shown(c.popups.currency.mission));

@@ -137,12 +137,20 @@ namespace Game.Tests
 		protected void Finish()
 		{
 			Run();
+			LoseAndDecline();
+			WaitFor(Controller.State.FINISH, 2);
+			Wait(1.5);
+		}
+
+		/// <summary>
+		/// A run lost and the revive declined; the next screen is left to the caller.
+		/// </summary>
+		protected void LoseAndDecline()
+		{
 			Lose();
 			WaitFor(Controller.State.REVIVE, 3);
 			Wait(2.7);
 			Tap(c.screens.revive.buttons.close);
-			WaitFor(Controller.State.FINISH, 2);
-			Wait(1.5);
 		}
 	}
 }

@@ -220,7 +220,7 @@ namespace Game.Tests
 			Tap(c.screens.wheel.buttons.action);
 			Assert.False(Shown(c.screens.wheel.buttons.action));
 			Wait(6);
-			int owned = c.controllers.store.GetItemsCount(Item.Type.BALL, Item.Category.CURRENCY, true) + c.controllers.store.GetItemsCount(Item.Type.PLATE, Item.Category.CURRENCY, true);
+			int owned = c.controllers.store.GetTypes().SelectMany(type => type).SelectMany(category => category).Count(item => item.state != Item.State.LOCKED);
 			Assert.True(Coins > coins || owned == 3, "no prize");
 			// Wall-clock time: a spin a moment ago leaves six hours or just under.
 			Assert.Matches("^0(5:59|6:00):", Child<Text>(c.screens.wheel.counter, "text").text);

@@ -99,11 +99,26 @@ namespace Host
 		{
 			var lines = UnityEngine.Object.FindObjectsOfType<Node>().Where(Shown).Select(n => Path(n.transform)
 				+ (n is Text text ? " \"" + text.text + "\"" : "")
-				+ (n is Button button && button.IsInteractive() ? " [tap]" : ""));
+				+ (n is Button button && button.IsInteractive() ? " [tap]" : "")
+				+ Position(n));
 			foreach (string line in lines.OrderBy(l => l, StringComparer.Ordinal))
 			{
 				Console.WriteLine(line);
 			}
+		}
+
+		/// <summary>
+		/// The world position of the ball and of each piece of the course, so a player can steer.
+		/// </summary>
+		static string Position(Node node)
+		{
+			string path = Path(node.transform);
+			if (path != "root/character" && !path.StartsWith("root/environment/parent/"))
+			{
+				return "";
+			}
+			Vector3 p = node.transform.position;
+			return string.Format(CultureInfo.InvariantCulture, " ({0:0.0}, {1:0.0}, {2:0.0})", p.x, p.y, p.z);
 		}
 
 		static void State()

@@ -104,6 +104,8 @@ namespace Telretor.Application
 					{
 						Resume();
 						popups.pause.Hide();
+						character.Destroy(true);
+						counter.OnTimeFinish();
 						screens.game.Hide();
 					}
 					control.OnMenu(); counter.OnMenu(); character.OnMenu(); controllers.mission.OnMenu();

@@ -10,16 +10,25 @@ namespace Telretor.Entities
 	public class View : Node
 	{
 		protected Action hideAction;
+		protected Action showAction;
 		protected bool hiding;
 
 		#region Show / Hide
 
 		/// <summary>
-		/// Ignored while shown; the action runs once the show has started.
+		/// Ignored while shown; the action runs once the show has started. A show asked for while
+		/// hiding (as from the hide action) opens the view again once it is destroyed.
 		/// </summary>
 		public virtual void Show(Action action = null)
 		{
-			if(!states.create)
+			if(hiding)
+			{
+				showAction = () =>
+				{
+					Show(action);
+				};
+			}
+			else if(!states.create)
 			{
 				if(!CustomShow())
 				{
@@ -31,11 +40,15 @@ namespace Telretor.Entities
 		}
 
 		/// <summary>
-		/// Ignored while hidden or already hiding.
+		/// Ignored while hidden; a hide while hiding has its action run with the first one's.
 		/// </summary>
 		public virtual void Hide(Action action = null)
 		{
-			if(states.create && !hiding)
+			if(hiding)
+			{
+				hideAction += action;
+			}
+			else if(states.create)
 			{
 				hideAction = action;
 				hiding = true;
@@ -70,6 +83,9 @@ namespace Telretor.Entities
 		{
 			base.OnDestroy();
 			hiding = false;
+			Action action = showAction;
+			showAction = null;
+			action?.Invoke();
 		}
 
 		#endregion

@@ -14,8 +14,6 @@ public class AdsManager
 	public bool videoReady = true;
 	public bool videoWatched = true;
 
-	// Set only by a test-side helper through reflection; nothing here grants it.
-	bool removeAd;
 	readonly Dictionary<int, int> scores = new Dictionary<int, int>();
 
 	/// <summary>A fresh service, for tests.</summary>
@@ -70,8 +68,8 @@ public class AdsManager
 
 	public virtual bool HasRemoveAd()
 	{
-		Debug.Log("AdsManager: HasRemoveAd " + removeAd);
-		return removeAd;
+		Debug.Log("AdsManager: HasRemoveAd false (not paid)");
+		return false;
 	}
 
 	#endregion

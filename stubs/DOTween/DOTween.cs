@@ -80,7 +80,7 @@ namespace DG.Tweening
 			return t.SetEase(ease, 0, 0);
 		}
 
-		/// <summary>Amplitude and period shape the elastic eases; 0 means the usual default.</summary>
+		/// <summary>Amplitude and period (seconds) shape the elastic eases; 0 means the usual default.</summary>
 		public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
 		{
 			t.ease = ease;

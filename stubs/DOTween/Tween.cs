@@ -27,7 +27,8 @@ namespace DG.Tweening
 		internal TweenCallback onComplete;
 		internal int loops = 1, pass;
 		internal LoopType loopType;
-		internal Ease ease;
+		// None set: OutQuad, DOTween's default.
+		internal Ease? ease;
 		internal float amplitude, period, elapsed;
 		internal bool relative;
 
@@ -129,19 +130,20 @@ namespace DG.Tweening
 			if(recapture) captured = false;
 		}
 
-		/// <summary>The standard easing formulas (Penner); elastic with amplitude a and period p.</summary>
+		/// <summary>The standard easing formulas (Penner); elastic with amplitude a and period p in seconds of elapsed time.</summary>
 		float Evaluate(float t)
 		{
-			double a = amplitude, p = period == 0 ? 0.3 : period, s = p / 4;
+			double a = amplitude, p = period == 0 ? 0.3 * duration : period, s = p / 4;
 			if(a < 1) a = 1; else s = p / (2 * Math.PI) * Math.Asin(1 / a);
 			switch(ease)
 			{
+				case Ease.Linear: return t;
 				case Ease.InSine: return (float)(1 - Math.Cos(t * Math.PI / 2));
 				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine: return (float)(-(Math.Cos(Math.PI * t) - 1) / 2);
-				case Ease.InElastic: return t <= 0 ? 0 : (float)(-a * Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1 - s) * 2 * Math.PI / p));
-				case Ease.OutElastic: return t <= 0 ? 0 : (float)(a * Math.Pow(2, -10 * t) * Math.Sin((t - s) * 2 * Math.PI / p) + 1);
-				default: return t;
+				case Ease.InElastic: return t <= 0 ? 0 : (float)(-a * Math.Pow(2, 10 * (t - 1)) * Math.Sin((elapsed - duration - s) * 2 * Math.PI / p));
+				case Ease.OutElastic: return t <= 0 ? 0 : (float)(a * Math.Pow(2, -10 * t) * Math.Sin((elapsed - s) * 2 * Math.PI / p) + 1);
+				default: return t * (2 - t);
 			}
 		}
 

@@ -1,5 +1,4 @@
-// Stands in for the Unity engine's inspector attributes. SerializeField also marks a private
-// field that Instantiate copies; the others only annotate.
+// Stands in for the Unity engine's inspector attributes; they only annotate.
 using System;
 
 namespace UnityEngine
@@ -27,11 +26,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute
 	{
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public static void Step(float dt)
 		{
-			Time.deltaTime = dt;
 			Time.time += dt;
 			var behaviours = components.OfType<MonoBehaviour>().ToList();
 			foreach (var b in behaviours)
@@ -39,7 +38,7 @@ namespace UnityEngine
 		{
 			components.Clear();
 			DG.Tweening.DOTween.KillAll();
-			Time.time = Time.deltaTime = 0;
+			Time.time = 0;
 			Input.Reset();
 			Physics.Reset();
 			PlayerPrefs.Reset();
@@ -78,7 +77,6 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 	}
 }

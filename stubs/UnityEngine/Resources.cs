@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		public static Object Load(string path, Type type)

@@ -35,15 +35,35 @@ namespace Host
 				Console.WriteLine("> " + line.Trim());
 				switch (words[0])
 				{
-					case "wait": Wait(Number(argument)); break;
-					case "tap": Tap(argument); break;
-					case "press": Input.Press(Number(argument)); Engine.Step(frame); break;
-					case "move": Input.Move(Number(argument)); Engine.Step(frame); break;
-					case "release": Input.Release(); Engine.Step(frame); break;
-					case "show": Show(); break;
-					case "state": State(); break;
-					case "quit": return;
-					default: Console.WriteLine("unknown command: " + words[0]); break;
+					case "wait":
+						Wait(Number(argument));
+						break;
+					case "tap":
+						Tap(argument);
+						break;
+					case "press":
+						Input.Press(Number(argument));
+						Engine.Step(frame);
+						break;
+					case "move":
+						Input.Move(Number(argument));
+						Engine.Step(frame);
+						break;
+					case "release":
+						Input.Release();
+						Engine.Step(frame);
+						break;
+					case "show":
+						Show();
+						break;
+					case "state":
+						State();
+						break;
+					case "quit":
+						return;
+					default:
+						Console.WriteLine("unknown command: " + words[0]);
+						break;
 				}
 			}
 		}

@@ -108,7 +108,10 @@ namespace Telretor.Application
 						counter.OnTimeFinish();
 						screens.game.Hide();
 					}
-					control.OnMenu(); counter.OnMenu(); character.OnMenu(); controllers.mission.OnMenu();
+					control.OnMenu();
+					counter.OnMenu();
+					character.OnMenu();
+					controllers.mission.OnMenu();
 					screens.menu.Show();
 				break;
 				case State.READY:
@@ -122,7 +125,9 @@ namespace Telretor.Application
 					{
 						environment.Reset();
 					}
-					control.OnGame(); counter.OnGame(); character.OnGame();
+					control.OnGame();
+					counter.OnGame();
+					character.OnGame();
 					screens.game.Show();
 					// A revive goes on with the same game.
 					if(p != State.REVIVE)
@@ -132,40 +137,66 @@ namespace Telretor.Application
 					}
 				break;
 				case State.LOSE:
-					control.OnLose(); counter.OnLose(); character.OnLose();
+					control.OnLose();
+					counter.OnLose();
+					character.OnLose();
 				break;
 				case State.REVIVE:
-					control.OnRevive(); counter.OnRevive(); character.OnRevive(); controllers.mission.OnRevive();
+					control.OnRevive();
+					counter.OnRevive();
+					character.OnRevive();
+					controllers.mission.OnRevive();
 					screens.game.Hide();
 					screens.revive.Show();
 				break;
 				case State.FINISH:
-					control.OnFinish(); counter.OnFinish(); character.OnFinish(); controllers.mission.OnFinish();
+					control.OnFinish();
+					counter.OnFinish();
+					character.OnFinish();
+					controllers.mission.OnFinish();
 					screens.game.Hide();
 					screens.finish.Show();
 				break;
 				case State.STORE:
-					control.OnStore(); counter.OnStore(); character.OnStore(); controllers.mission.OnStore();
+					control.OnStore();
+					counter.OnStore();
+					character.OnStore();
+					controllers.mission.OnStore();
 					screens.store.Show();
 				break;
 				case State.RENT:
-					control.OnRent(); counter.OnRent(); character.OnRent(); controllers.mission.OnRent();
+					control.OnRent();
+					counter.OnRent();
+					character.OnRent();
+					controllers.mission.OnRent();
 					screens.rent.Show();
 				break;
 				case State.MORE:
-					control.OnMore(); counter.OnMore(); character.OnMore(); controllers.mission.OnMore();
+					control.OnMore();
+					counter.OnMore();
+					character.OnMore();
+					controllers.mission.OnMore();
 					screens.more.Show();
 				break;
 				case State.WHEEL:
-					control.OnWheel(); counter.OnWheel(); character.OnWheel(); controllers.mission.OnWheel();
+					control.OnWheel();
+					counter.OnWheel();
+					character.OnWheel();
+					controllers.mission.OnWheel();
 					screens.wheel.Show();
 				break;
 				case State.CAPTURE:
-					control.OnCapture(); counter.OnCapture(); character.OnCapture(); controllers.mission.OnCapture();
+					control.OnCapture();
+					counter.OnCapture();
+					character.OnCapture();
+					controllers.mission.OnCapture();
 					screens.capture.Show();
 				break;
 				case State.PROMOTION:
-					control.OnPromotion(); counter.OnPromotion(); character.OnPromotion(); controllers.mission.OnPromotion();
+					control.OnPromotion();
+					counter.OnPromotion();
+					character.OnPromotion();
+					controllers.mission.OnPromotion();
 					screens.promotion.Show();
 				break;
 			}
@@ -229,18 +260,63 @@ namespace Telretor.Application
 			UpdateInput();
 			switch(state)
 			{
-				case State.MENU: control.UpdateMenu(); counter.UpdateMenu(); character.UpdateMenu(); break;
-				case State.READY: generator.UpdateGame(); break;
-				case State.GAME: control.UpdateGame(); counter.UpdateGame(); character.UpdateGame(); generator.UpdateGame(); break;
-				case State.LOSE: UpdateLose(); break;
-				case State.REVIVE: control.UpdateRevive(); counter.UpdateRevive(); character.UpdateRevive(); break;
-				case State.FINISH: control.UpdateFinish(); counter.UpdateFinish(); character.UpdateFinish(); break;
-				case State.STORE: control.UpdateStore(); counter.UpdateStore(); character.UpdateStore(); break;
-				case State.RENT: control.UpdateRent(); counter.UpdateRent(); character.UpdateRent(); break;
-				case State.MORE: control.UpdateMore(); counter.UpdateMore(); character.UpdateMore(); break;
-				case State.WHEEL: control.UpdateWheel(); counter.UpdateWheel(); character.UpdateWheel(); break;
-				case State.CAPTURE: control.UpdateCapture(); counter.UpdateCapture(); character.UpdateCapture(); break;
-				case State.PROMOTION: control.UpdatePromotion(); counter.UpdatePromotion(); character.UpdatePromotion(); break;
+				case State.MENU:
+					control.UpdateMenu();
+					counter.UpdateMenu();
+					character.UpdateMenu();
+				break;
+				case State.READY:
+					generator.UpdateGame();
+				break;
+				case State.GAME:
+					control.UpdateGame();
+					counter.UpdateGame();
+					character.UpdateGame();
+					generator.UpdateGame();
+				break;
+				case State.LOSE:
+					UpdateLose();
+				break;
+				case State.REVIVE:
+					control.UpdateRevive();
+					counter.UpdateRevive();
+					character.UpdateRevive();
+				break;
+				case State.FINISH:
+					control.UpdateFinish();
+					counter.UpdateFinish();
+					character.UpdateFinish();
+				break;
+				case State.STORE:
+					control.UpdateStore();
+					counter.UpdateStore();
+					character.UpdateStore();
+				break;
+				case State.RENT:
+					control.UpdateRent();
+					counter.UpdateRent();
+					character.UpdateRent();
+				break;
+				case State.MORE:
+					control.UpdateMore();
+					counter.UpdateMore();
+					character.UpdateMore();
+				break;
+				case State.WHEEL:
+					control.UpdateWheel();
+					counter.UpdateWheel();
+					character.UpdateWheel();
+				break;
+				case State.CAPTURE:
+					control.UpdateCapture();
+					counter.UpdateCapture();
+					character.UpdateCapture();
+				break;
+				case State.PROMOTION:
+					control.UpdatePromotion();
+					counter.UpdatePromotion();
+					character.UpdatePromotion();
+				break;
 			}
 		}
 

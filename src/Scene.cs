@@ -187,7 +187,9 @@ namespace Telretor.Application
 			switch (c)
 			{
 				case Menu x:
-					On(x.buttons.start, x.OnStart); On(x.buttons.store, x.OnStore); On(x.buttons.more, x.OnMore);
+					On(x.buttons.start, x.OnStart);
+					On(x.buttons.store, x.OnStore);
+					On(x.buttons.more, x.OnMore);
 					On(Add<Button>(x, "buttons.rate"), x.OnRate);
 					On(Add<SocialButton>(x, "buttons.facebook"), x.OnFacebook);
 					On(Add<SocialButton>(x, "buttons.twitter"), x.OnTwitter);
@@ -197,29 +199,47 @@ namespace Telretor.Application
 					On(x.buttons.pause, x.OnPause);
 					break;
 				case Finish x:
-					On(x.buttons.restart, x.OnRestart); On(x.buttons.store, x.OnStore); On(x.buttons.more, x.OnMore);
-					On(x.buttons.facebook, x.OnFacebook); On(x.buttons.rate, x.OnRate); On(x.buttons.video, x.OnVideo);
-					On(x.buttons.share, x.OnShare); On(x.buttons.share1, x.OnSmallShare); On(x.buttons.unlock1, x.OnUnlock1);
-					On(x.buttons.unlock2, x.OnUnlock2); On(x.buttons.wheel, x.OnWheel);
+					On(x.buttons.restart, x.OnRestart);
+					On(x.buttons.store, x.OnStore);
+					On(x.buttons.more, x.OnMore);
+					On(x.buttons.facebook, x.OnFacebook);
+					On(x.buttons.rate, x.OnRate);
+					On(x.buttons.video, x.OnVideo);
+					On(x.buttons.share, x.OnShare);
+					On(x.buttons.share1, x.OnSmallShare);
+					On(x.buttons.unlock1, x.OnUnlock1);
+					On(x.buttons.unlock2, x.OnUnlock2);
+					On(x.buttons.wheel, x.OnWheel);
 					On(Add<SocialButton>(x, "buttons.twitter"), x.OnTwitter);
 					On(Add<SocialButton>(x, "buttons.instagram"), x.OnInstagram);
-					x.counterShareButton = 3; x.counterVideoButton = 2; x.counterApplication = 3;
+					x.counterShareButton = 3;
+					x.counterVideoButton = 2;
+					x.counterApplication = 3;
 					break;
 				case Store x:
-					On(x.buttons.section1, x.OnSection1); On(x.buttons.section2, x.OnSection2);
-					On(x.buttons.close, x.OnClose); On(x.buttons.video, x.OnVideo);
+					On(x.buttons.section1, x.OnSection1);
+					On(x.buttons.section2, x.OnSection2);
+					On(x.buttons.close, x.OnClose);
+					On(x.buttons.video, x.OnVideo);
 					x.sectionContent1.transform.SetParent(x.section1.transform, false);
 					x.sectionContent2.transform.SetParent(x.section2.transform, false);
 					break;
 				case More x:
-					On(x.buttons.close, x.OnClose); On(x.buttons.facebook, x.OnFacebook); On(x.buttons.twitter, x.OnTwitter);
-					On(x.buttons.instagram, x.OnInstagram); On(x.buttons.sound, x.OnSound); On(x.buttons.music, x.OnMusic);
-					On(x.buttons.vibration, x.OnVibration); On(x.buttons.services, x.OnServices);
-					On(x.buttons.restore, x.OnRestore); On(x.buttons.ad, x.OnAd);
+					On(x.buttons.close, x.OnClose);
+					On(x.buttons.facebook, x.OnFacebook);
+					On(x.buttons.twitter, x.OnTwitter);
+					On(x.buttons.instagram, x.OnInstagram);
+					On(x.buttons.sound, x.OnSound);
+					On(x.buttons.music, x.OnMusic);
+					On(x.buttons.vibration, x.OnVibration);
+					On(x.buttons.services, x.OnServices);
+					On(x.buttons.restore, x.OnRestore);
+					On(x.buttons.ad, x.OnAd);
 					On(Add<Button>(x, "buttons.mediations"), x.OnMediations);
 					break;
 				case Revive x:
-					On(x.buttons.action, x.OnAction); On(x.buttons.close, x.OnClose);
+					On(x.buttons.action, x.OnAction);
+					On(x.buttons.close, x.OnClose);
 					break;
 				case Promotion x:
 					On(x.buttons.close, x.OnClose);
@@ -230,7 +250,8 @@ namespace Telretor.Application
 					Add<DisplayPromotionCounter>(x, "counter");
 					break;
 				case Screens.Wheel x:
-					On(x.buttons.action, x.OnAction); On(x.buttons.close, x.OnClose);
+					On(x.buttons.action, x.OnAction);
+					On(x.buttons.close, x.OnClose);
 					x.hours = 6;
 					break;
 				case Pause x:
@@ -243,7 +264,8 @@ namespace Telretor.Application
 					On(x.buttons.close, x.OnClose);
 					break;
 				case CurrencyPresent x:
-					On(x.buttons.action, x.OnAction); On(x.buttons.close, x.OnClose);
+					On(x.buttons.action, x.OnAction);
+					On(x.buttons.close, x.OnClose);
 					break;
 				case UnlockIndex x:
 					On(x.buttons.close, x.OnClose);
@@ -273,16 +295,20 @@ namespace Telretor.Application
 					x.sprites = new List<Sprite> { new Sprite() };
 					break;
 				case Control x:
-					x.scale = 40; x.factor = 10;
-					x.cameraPositionRange = 5; x.cameraPositionFactor = 0.5f;
+					x.scale = 40;
+					x.factor = 10;
+					x.cameraPositionRange = 5;
+					x.cameraPositionFactor = 0.5f;
 					x.elementPositionRange = 13;
 					break;
 				case Character x:
 					x.tag = "CHARACTER";
 					x.gameObject.AddComponent<Rigidbody>();
 					x.gameObject.AddComponent<SphereCollider>().radius = 1.5f;
-					x.speedStart = 15; x.speedMin = 15;
-					x.speedDecreaseFactor = 0.2; x.rotationDecreaseFactor = 0.5;
+					x.speedStart = 15;
+					x.speedMin = 15;
+					x.speedDecreaseFactor = 0.2;
+					x.rotationDecreaseFactor = 0.5;
 					break;
 				case Environment x:
 					x.colors = new[] { new Color(0.91f, 0.3f, 0.24f), new Color(0.2f, 0.6f, 0.86f), new Color(0.18f, 0.8f, 0.44f), new Color(0.61f, 0.35f, 0.71f), new Color(0.95f, 0.77f, 0.06f) };

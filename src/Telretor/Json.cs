@@ -7,6 +7,9 @@ namespace Telretor
 {
 	public static class Json
 	{
-		public static T Get<T>(string key) => JsonUtility.FromJson<T>(Resources.Load<TextAsset>(key).text);
+		public static T Get<T>(string key)
+		{
+			return JsonUtility.FromJson<T>(Resources.Load<TextAsset>(key).text);
+		}
 	}
 }

@@ -7,6 +7,9 @@ namespace Telretor
 {
 	public static class List_Random
 	{
-		public static T Random<T>(List<T> list) => list[Math.Random(0, list.Count - 1)];
+		public static T Random<T>(List<T> list)
+		{
+			return list[Math.Random(0, list.Count - 1)];
+		}
 	}
 }

@@ -7,18 +7,47 @@ namespace Telretor
 {
 	public static class Times
 	{
-		public static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		public static int Minutes(int minutes) => minutes * 60;
-		public static int Hours(int hours) => hours * 3600;
+		public static int Now()
+		{
+			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		public static int Minutes(int minutes)
+		{
+			return minutes * 60;
+		}
+
+		public static int Hours(int hours)
+		{
+			return hours * 3600;
+		}
 
 		/// <summary>
 		/// True when the time stored under key (0 when none) is at least hours ago.
 		/// </summary>
-		public static bool HoursElapsedSince(string key, int hours) => Now() - Storage.GetInt(key, 0) >= Hours(hours);
+		public static bool HoursElapsedSince(string key, int hours)
+		{
+			return Now() - Storage.GetInt(key, 0) >= Hours(hours);
+		}
 
-		public static int HoursLeft(int time) => (time - Now()) / 3600;
-		public static int MinutesLeft(int time) => (time - Now()) % 3600 / 60;
-		public static int SecondsLeft(int time) => (time - Now()) % 60;
-		public static string Decorate(int value) => value.ToString("00");
+		public static int HoursLeft(int time)
+		{
+			return (time - Now()) / 3600;
+		}
+
+		public static int MinutesLeft(int time)
+		{
+			return (time - Now()) % 3600 / 60;
+		}
+
+		public static int SecondsLeft(int time)
+		{
+			return (time - Now()) % 60;
+		}
+
+		public static string Decorate(int value)
+		{
+			return value.ToString("00");
+		}
 	}
 }

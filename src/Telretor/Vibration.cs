@@ -15,8 +15,15 @@ namespace Telretor
 		/// </summary>
 		public static State state
 		{
-			get => (State)Storage.GetInt("vibration.state", (int)State.ENABLE);
-			set { Storage.SetInt("vibration.state", (int)value); Storage.Save(); }
+			get
+			{
+				return (State)Storage.GetInt("vibration.state", (int)State.ENABLE);
+			}
+			set
+			{
+				Storage.SetInt("vibration.state", (int)value);
+				Storage.Save();
+			}
 		}
 
 		public static void ChangeState()
@@ -24,7 +31,10 @@ namespace Telretor
 			state = state == State.ENABLE ? State.DISABLE : State.ENABLE;
 		}
 
-		public static bool Support() => SystemInfo.supportsVibration;
+		public static bool Support()
+		{
+			return SystemInfo.supportsVibration;
+		}
 
 		/// <summary>
 		/// The device stand-in has one pattern, so every style vibrates the same.

@@ -20,8 +20,15 @@ namespace Telretor.Audio
 		/// </summary>
 		public static State state
 		{
-			get => (State)Storage.GetInt("music.state", (int)State.ENABLE);
-			set { Storage.SetInt("music.state", (int)value); Storage.Save(); }
+			get
+			{
+				return (State)Storage.GetInt("music.state", (int)State.ENABLE);
+			}
+			set
+			{
+				Storage.SetInt("music.state", (int)value);
+				Storage.Save();
+			}
 		}
 
 		public static void ChangeState()

@@ -14,8 +14,15 @@ namespace Telretor.Audio
 		/// </summary>
 		public static State state
 		{
-			get => (State)Storage.GetInt("sound.state", (int)State.ENABLE);
-			set { Storage.SetInt("sound.state", (int)value); Storage.Save(); }
+			get
+			{
+				return (State)Storage.GetInt("sound.state", (int)State.ENABLE);
+			}
+			set
+			{
+				Storage.SetInt("sound.state", (int)value);
+				Storage.Save();
+			}
 		}
 
 		public static void ChangeState()

@@ -13,7 +13,7 @@ namespace Telretor.Entities
 	public class Node : MonoBehaviour
 	{
 		[Serializable]
-		public struct States
+		public struct CreateStates
 		{
 			public bool create;
 		}
@@ -24,13 +24,13 @@ namespace Telretor.Entities
 			public bool state;
 		}
 
-		[HideInInspector] public States states;
+		[HideInInspector] public CreateStates states;
 		[HideInInspector] public PauseStates pause;
 
 		[Header("Node settings")]
-		public Color color = Color.white;
+		[SerializeField] private Color color = Color.white;
 		public Vector2 size;
-		public double progress;
+		[SerializeField] private double progress;
 		public string path;
 		public Texture texture;
 		public Sprite sprite;
@@ -39,7 +39,13 @@ namespace Telretor.Entities
 		protected Vector3 velocity;
 		protected bool kinematic;
 
-		protected Rigidbody body => GetComponent<Rigidbody>();
+		protected Rigidbody body
+		{
+			get
+			{
+				return GetComponent<Rigidbody>();
+			}
+		}
 
 		#region Create / Destroy
 
@@ -142,27 +148,90 @@ namespace Telretor.Entities
 			transform.localPosition = new Vector3((float)(x ?? p.x), (float)(y ?? p.y), (float)(z ?? p.z));
 		}
 
-		public void SetPositionX(double x) => SetPosition(x);
-		public float GetPositionY() => transform.localPosition.y;
-		public float GetPositionZ() => transform.localPosition.z;
+		public void SetPositionX(double x)
+		{
+			SetPosition(x);
+		}
 
-		public void SetScale(double scale) => SetScale(scale, scale, scale);
-		public void SetScale(double x, double y, double z) => transform.localScale = new Vector3((float)x, (float)y, (float)z);
-		public void SetScaleX(double x) => SetScale(x, transform.localScale.y, transform.localScale.z);
-		public float GetScale() => transform.localScale.x;
-		public float GetScaleX() => transform.localScale.x;
+		public float GetPositionY()
+		{
+			return transform.localPosition.y;
+		}
 
-		public void SetRotation(double z) => SetRotation(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
-		public void SetRotation(double x, double y) => SetRotation(x, y, transform.localEulerAngles.z);
-		public void SetRotation(double x, double y, double z) => transform.localEulerAngles = new Vector3((float)x, (float)y, (float)z);
+		public float GetPositionZ()
+		{
+			return transform.localPosition.z;
+		}
 
-		public void SetFade(double fade) => color.a = (float)fade;
-		public void SetColor(double r, double g, double b, double a = 1) => color = new Color((float)r, (float)g, (float)b, (float)a);
-		public void SetColor(Color color) => this.color = color;
-		public Color GetColor() => color;
+		public void SetScale(double scale)
+		{
+			SetScale(scale, scale, scale);
+		}
 
-		public void SetSize(double x, double y) => size = new Vector2((float)x, (float)y);
-		public void SetProgress(double progress) => this.progress = progress;
+		public void SetScale(double x, double y, double z)
+		{
+			transform.localScale = new Vector3((float)x, (float)y, (float)z);
+		}
+
+		public void SetScaleX(double x)
+		{
+			SetScale(x, transform.localScale.y, transform.localScale.z);
+		}
+
+		public float GetScale()
+		{
+			return transform.localScale.x;
+		}
+
+		public float GetScaleX()
+		{
+			return transform.localScale.x;
+		}
+
+		public void SetRotation(double z)
+		{
+			SetRotation(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
+		}
+
+		public void SetRotation(double x, double y)
+		{
+			SetRotation(x, y, transform.localEulerAngles.z);
+		}
+
+		public void SetRotation(double x, double y, double z)
+		{
+			transform.localEulerAngles = new Vector3((float)x, (float)y, (float)z);
+		}
+
+		public void SetFade(double fade)
+		{
+			color.a = (float)fade;
+		}
+
+		public void SetColor(double r, double g, double b, double a = 1)
+		{
+			color = new Color((float)r, (float)g, (float)b, (float)a);
+		}
+
+		public void SetColor(Color color)
+		{
+			this.color = color;
+		}
+
+		public Color GetColor()
+		{
+			return color;
+		}
+
+		public void SetSize(double x, double y)
+		{
+			size = new Vector2((float)x, (float)y);
+		}
+
+		public void SetProgress(double progress)
+		{
+			this.progress = progress;
+		}
 
 		public void SetTexture(string path)
 		{
@@ -170,9 +239,15 @@ namespace Telretor.Entities
 			texture = Resources.Load<Texture>(path);
 		}
 
-		public void ChangeSprite(Sprite sprite) => this.sprite = sprite;
+		public void ChangeSprite(Sprite sprite)
+		{
+			this.sprite = sprite;
+		}
 
-		public void SetParent(Node node, bool worldPositionStays = true) => transform.SetParent(node.transform, worldPositionStays);
+		public void SetParent(Node node, bool worldPositionStays = true)
+		{
+			transform.SetParent(node.transform, worldPositionStays);
+		}
 
 		/// <summary>
 		/// Starts or stops the body's simulation, from rest either way.
@@ -183,25 +258,79 @@ namespace Telretor.Entities
 			body.velocity = Vector3.zero;
 		}
 
-		public void SetVelocity(double x, double y, double z) => body.velocity = new Vector3((float)x, (float)y, (float)z);
-		public void SetVelocityY(double y) => SetVelocity(GetVelocityX(), y, GetVelocityZ());
-		public float GetVelocityX() => body.velocity.x;
-		public float GetVelocityY() => body.velocity.y;
-		public float GetVelocityZ() => body.velocity.z;
+		public void SetVelocity(double x, double y, double z)
+		{
+			body.velocity = new Vector3((float)x, (float)y, (float)z);
+		}
+
+		public void SetVelocityY(double y)
+		{
+			SetVelocity(GetVelocityX(), y, GetVelocityZ());
+		}
+
+		public float GetVelocityX()
+		{
+			return body.velocity.x;
+		}
+
+		public float GetVelocityY()
+		{
+			return body.velocity.y;
+		}
+
+		public float GetVelocityZ()
+		{
+			return body.velocity.z;
+		}
 
 		#endregion
 
 		#region Tweens
 
-		public Tween Scale(double duration, double scale) => DOTween.To(() => transform.localScale, v => transform.localScale = v, new Vector3((float)scale, (float)scale, (float)scale), (float)duration);
-		public Tween Fade(double duration, double fade) => DOTween.To(() => color.a, v => color.a = v, (float)fade, (float)duration);
-		public Tween Move(double duration, double x, double y, double z = 0) => DOTween.To(() => transform.localPosition, v => transform.localPosition = v, new Vector3((float)x, (float)y, (float)z), (float)duration);
-		public Tween MoveBy(double duration, double x, double y, double z = 0) => Move(duration, x, y, z).SetRelative();
-		public Tween Rotate(double duration, double x, double y, double z = 0) => DOTween.To(() => transform.localEulerAngles, v => transform.localEulerAngles = v, new Vector3((float)x, (float)y, (float)z), (float)duration);
-		public Tween RotateBy(double duration, double z) => RotateBy(duration, 0, 0, z);
-		public Tween RotateBy(double duration, double x, double y, double z) => Rotate(duration, x, y, z).SetRelative();
-		public Tween Progress(double duration, double progress) => DOTween.To(() => (float)this.progress, v => this.progress = v, (float)progress, (float)duration);
-		public Tween Size(double duration, double x, double y) => DOTween.To(() => new Vector3(size.x, size.y, 0), v => size = v, new Vector3((float)x, (float)y, 0), (float)duration);
+		public Tween Scale(double duration, double scale)
+		{
+			return DOTween.To(() => transform.localScale, v => transform.localScale = v, new Vector3((float)scale, (float)scale, (float)scale), (float)duration);
+		}
+
+		public Tween Fade(double duration, double fade)
+		{
+			return DOTween.To(() => color.a, v => color.a = v, (float)fade, (float)duration);
+		}
+
+		public Tween Move(double duration, double x, double y, double z = 0)
+		{
+			return DOTween.To(() => transform.localPosition, v => transform.localPosition = v, new Vector3((float)x, (float)y, (float)z), (float)duration);
+		}
+
+		public Tween MoveBy(double duration, double x, double y, double z = 0)
+		{
+			return Move(duration, x, y, z).SetRelative();
+		}
+
+		public Tween Rotate(double duration, double x, double y, double z = 0)
+		{
+			return DOTween.To(() => transform.localEulerAngles, v => transform.localEulerAngles = v, new Vector3((float)x, (float)y, (float)z), (float)duration);
+		}
+
+		public Tween RotateBy(double duration, double z)
+		{
+			return RotateBy(duration, 0, 0, z);
+		}
+
+		public Tween RotateBy(double duration, double x, double y, double z)
+		{
+			return Rotate(duration, x, y, z).SetRelative();
+		}
+
+		public Tween Progress(double duration, double progress)
+		{
+			return DOTween.To(() => (float)this.progress, v => this.progress = v, (float)progress, (float)duration);
+		}
+
+		public Tween Size(double duration, double x, double y)
+		{
+			return DOTween.To(() => new Vector3(size.x, size.y, 0), v => size = v, new Vector3((float)x, (float)y, 0), (float)duration);
+		}
 
 		/// <summary>
 		/// Tweens the field of view of the Camera beside this node.
@@ -212,15 +341,33 @@ namespace Telretor.Entities
 			return DOTween.To(() => camera.fieldOfView, v => camera.fieldOfView = v, (float)field, (float)duration);
 		}
 
-		public Tween Delay(double duration = 0) => DOTween.Sequence().AppendInterval((float)duration);
-		public Tween Delay(double min, double max) => Delay(Math.Random(min, max));
-		public Tween Finish(TweenCallback callback) => DOTween.Sequence().AppendCallback(callback);
+		public Tween Delay(double duration = 0)
+		{
+			return DOTween.Sequence().AppendInterval((float)duration);
+		}
+
+		public Tween Delay(double min, double max)
+		{
+			return Delay(Math.Random(min, max));
+		}
+
+		public Tween Finish(TweenCallback callback)
+		{
+			return DOTween.Sequence().AppendCallback(callback);
+		}
 
 		/// <summary>
 		/// Name and Loops are markers: Sequence applies them to itself instead of playing them.
 		/// </summary>
-		public Tween Name(string name) => Marker(sequence => sequence.id = name);
-		public Tween Loops(LoopType type = LoopType.Restart) => Marker(sequence => sequence.SetLoops(-1, type));
+		public Tween Name(string name)
+		{
+			return Marker(sequence => sequence.id = name);
+		}
+
+		public Tween Loops(LoopType type = LoopType.Restart)
+		{
+			return Marker(sequence => sequence.SetLoops(-1, type));
+		}
 
 		protected Tween Marker(Action<Sequence> action)
 		{
@@ -290,7 +437,10 @@ namespace Telretor.Entities
 		/// <summary>
 		/// The running sequence with that name, or null.
 		/// </summary>
-		public Tween GetTween(string name) => tweens.Find(tween => tween.IsActive() && Equals(tween.id, name));
+		public Tween GetTween(string name)
+		{
+			return tweens.Find(tween => tween.IsActive() && Equals(tween.id, name));
+		}
 
 		#endregion
 	}

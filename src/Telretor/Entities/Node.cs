@@ -28,13 +28,13 @@ namespace Telretor.Entities
 		[HideInInspector] public PauseStates pause;
 
 		[Header("Node settings")]
-		[SerializeField] private Color color = Color.white;
 		public Vector2 size;
-		[SerializeField] private double progress;
 		public string path;
 		public Texture texture;
 		public Sprite sprite;
 
+		private Color color = Color.white;
+		private double progress;
 		protected List<Tween> tweens = new List<Tween>();
 		protected Vector3 velocity;
 		protected bool kinematic;

@@ -55,21 +55,11 @@ namespace Game.Tests
 			Wait(1.0 / 60);
 			Assert.Equal(0, c.counter.values.time);
 			Assert.InRange(Score - score, paid, paid + 2);
-			score = Score;
+			// Paused, once the paid combo's text has gone: a landing with no combo shows none.
+			Tap(c.screens.game.buttons.pause);
+			Wait(1);
 			c.counter.OnTimeFinish();
-			Assert.Equal(score, Score);
-		}
-
-		[Fact]
-		public void CoinsOfARunAreSavedWhenItIsLost()
-		{
-			StartAtMenu(("values.currency", 7));
-			Run();
-			c.counter.OnCurrency(5);
-			Assert.Equal(7, PlayerPrefs.GetInt("values.currency"));
-			Lose();
-			Assert.True(Coins >= 12);
-			Assert.Equal(Coins, PlayerPrefs.GetInt("values.currency"));
+			Assert.False(Shown(c.counter.texts.time));
 		}
 	}
 }

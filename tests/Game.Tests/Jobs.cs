@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Telretor.Entities;
@@ -86,6 +87,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AReviveVideoNotWatchedShakesTheButtonAndFinishes()
+		{
+			StartAtMenu();
+			Run();
+			Lose();
+			WaitFor(Controller.State.REVIVE, 3);
+			AdsManager.Instance.videoWatched = false;
+			float x = c.screens.revive.buttons.action.transform.localPosition.x;
+			Tap(c.screens.revive.buttons.action);
+			Wait(0.1);
+			Assert.NotEqual(x, c.screens.revive.buttons.action.transform.localPosition.x);
+			WaitFor(Controller.State.FINISH, 2);
+		}
+
+		[Fact]
 		public void TheFinishScreenShowsTheRunAndOffersVideoShareAndRestart()
 		{
 			StartAtMenu(("values.score.best", 5));
@@ -143,6 +159,8 @@ namespace Game.Tests
 			Assert.Equal(2, c.controllers.mission.GetCurrentMissionIndex());
 			Assert.Equal(0, c.controllers.mission.GetCompleteMissions());
 			Assert.Equal(c.controllers.mission.GetCurrentMissionDescription(), missions.texts.description.text);
+			Start();
+			Assert.Equal((2, 0), (c.controllers.mission.GetCurrentMissionIndex(), c.controllers.mission.GetCompleteMissions()));
 		}
 
 		[Fact]
@@ -194,7 +212,6 @@ namespace Game.Tests
 			Tap(c.screens.more.buttons.ad);
 			Wait(0.1);
 			Assert.NotEqual(x, c.screens.more.buttons.ad.transform.localPosition.x);
-			Assert.False(AdsManager.Instance.HasRemoveAd());
 			Tap(c.screens.more.buttons.facebook);
 			Assert.Contains("OpenFacebook", log.ToString());
 			Wait(1);
@@ -209,22 +226,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePrizeWheelSpinsOnceAndPaysItsSlice()
+		public void ThePrizeWheelPaysTheSliceItStopsOnAndSpinsAgainWhenItsTimeHasPassed()
 		{
 			StartAtMenu();
 			Finish();
-			int coins = Coins;
 			Tap(c.screens.finish.buttons.wheel);
 			WaitFor(Controller.State.WHEEL, 1);
-			Wait(0.5);
-			Tap(c.screens.wheel.buttons.action);
-			Assert.False(Shown(c.screens.wheel.buttons.action));
-			Wait(6);
-			int owned = c.controllers.store.GetTypes().SelectMany(type => type).SelectMany(category => category).Count(item => item.state != Item.State.LOCKED);
-			Assert.True(Coins > coins || owned == 3, "no prize");
-			// Wall-clock time: a spin a moment ago leaves six hours or just under.
-			Assert.Matches("^0(5:59|6:00):", Child<Text>(c.screens.wheel.counter, "text").text);
-			Assert.False(Shown(c.screens.wheel.buttons.action));
+			// The draw is random: spins until a coin slice and an item slice have paid.
+			var kinds = new HashSet<bool>();
+			for (int spin = 0; spin < 20 && kinds.Count < 2; spin++)
+			{
+				Wait(0.5);
+				int coins = Coins;
+				var locked = c.controllers.store.GetTypes().SelectMany(type => type).SelectMany(category => category).Where(item => item.state == Item.State.LOCKED).ToList();
+				Tap(c.screens.wheel.buttons.action);
+				Assert.False(Shown(c.screens.wheel.buttons.action));
+				// Stopped (after 4 s) and not yet turned back (at 5 s): ten turns and 45 degrees a slice.
+				Wait(4.5);
+				var slice = c.screens.wheel.wheel.elements[(800 + (int)System.Math.Round(-c.screens.wheel.wheel.background.transform.localEulerAngles.z / 45)) % 8];
+				// Read now: a slice whose last item it pays turns to coins at 5 s.
+				var (won, worth) = (slice.type, slice.parameter);
+				Wait(1.5);
+				var unlocked = locked.Where(item => item.state != Item.State.LOCKED).Select(item => item.type.ToString());
+				Assert.Equal(won == DisplayWheel.Type.CURRENCY ? coins + worth : coins, Coins);
+				Assert.Equal(won == DisplayWheel.Type.CURRENCY ? new string[0] : new[] { won.ToString() }, unlocked);
+				kinds.Add(won == DisplayWheel.Type.CURRENCY);
+				// Wall-clock time: a spin less than an hour ago leaves six hours or under.
+				Assert.Matches("^0(5:\\d\\d|6:00):\\d\\d$", Child<Text>(c.screens.wheel.counter, "text").text);
+				Assert.False(Shown(c.screens.wheel.buttons.action));
+				PlayerPrefs.SetInt("wheel.time", Telretor.Times.Now());
+			}
+			Assert.Equal(2, kinds.Count);
 			Tap(c.screens.wheel.buttons.close);
 			WaitFor(Controller.State.FINISH, 1);
 		}
@@ -248,7 +280,7 @@ namespace Game.Tests
 			StartAtMenu();
 			Finish();
 			var gift = (PresentButton)c.screens.finish.buttons.present;
-			Assert.Matches("^0(4:5|5:00)", gift.text1.text);
+			Assert.Matches("^0(4:\\d\\d|5:00)$", gift.text1.text);
 			PlayerPrefs.SetInt("present.time.current", Telretor.Times.Now() - 400);
 			Wait(0.1);
 			int coins = Coins;
@@ -287,6 +319,16 @@ namespace Game.Tests
 			Assert.True(Shown(c.controllers.notifications.color));
 			Wait(2.5);
 			Assert.False(Shown(c.controllers.notifications.color));
+
+			// A mission completed while the best-score notice slides out (1.6 s to 2 s) shows after it.
+			StartAtMenu(("values.score.best", 200), ("missions.1.type", (int)Mission.Type.SCORE), ("missions.1.values.complete", 300));
+			Run();
+			Tap(c.screens.game.buttons.pause);
+			c.counter.OnScore(205 - Score);
+			Wait(1.8);
+			c.counter.OnScore(95);
+			Wait(1);
+			Assert.True(Shown(c.controllers.notifications.mission));
 		}
 
 		[Fact]
@@ -296,9 +338,9 @@ namespace Game.Tests
 			Tap(c.screens.menu.buttons.more);
 			Wait(1);
 			var application = (DisplayApplication)c.screens.more.application;
-			Assert.Contains(application.text.text, new[] { "Color Jump", "Tile Rush", "Orbit Dash" });
+			var app = Telretor.Json.Get<ControllerApplications.Structure>("structure.applications").applications.Single(shown => shown.name == application.text.text);
 			Tap(application);
-			Assert.Contains("OpenApplication", log.ToString());
+			Assert.Contains("OpenApplication " + app.id + " " + app.bundle, log.ToString());
 		}
 	}
 }

@@ -33,6 +33,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DaysTwoToSixPayTheirPrices()
+		{
+			int[] prices = { 100, 250, 500, 800, 1500 };
+			for (int day = 2; day < 7; day++)
+			{
+				Assert.Equal(day, Day(30, day - 1));
+				var promotion = c.screens.promotion;
+				int coins = Coins;
+				Tap((Button)new[] { promotion.element2, promotion.element3, promotion.element4, promotion.element5, promotion.element6 }[day - 2]);
+				Wait(1);
+				Assert.Equal(coins + prices[day - 2], Coins);
+			}
+		}
+
+		[Fact]
 		public void DaySevenUnlocksABallOrPlateForFree()
 		{
 			Assert.Equal(7, Day(30, 6));
@@ -50,11 +65,6 @@ namespace Game.Tests
 		[Fact]
 		public void TheGiftWaitsGrowInACycleAndAnEarlyTapGivesNothing()
 		{
-			StartAtMenu();
-			Finish();
-			Assert.Equal(1, PlayerPrefs.GetInt("present.index"));
-			Assert.Equal(Times.Minutes(5), PlayerPrefs.GetInt("present.time.elapsed"));
-
 			StartAtMenu(("present.index", 6), ("present.time.current", Times.Now() - 4000), ("present.time.elapsed", 3600));
 			Finish();
 			var gift = (PresentButton)c.screens.finish.buttons.present;

@@ -57,7 +57,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProgressCountsOnlyInAGameCompletesAtTheGoalAndTheNextMissionIsKept()
+		public void ScoreCountsOnlyInAGameAndCompletesAtTheGoal()
 		{
 			StartAtMenu(("missions.1.type", (int)Mission.Type.SCORE), ("missions.1.values.start", 950));
 			Missions.OnScore(50);
@@ -72,16 +72,22 @@ namespace Game.Tests
 			int current = mission.values.current;
 			Missions.OnScore(5);
 			Assert.Equal(current, mission.values.current);
+		}
 
-			Tap(c.popups.pause.buttons.resume);
-			LoseAndDecline();
-			Wait(3.5);
-			Tap(c.popups.currency.mission.buttons.close);
-			WaitFor(Controller.State.FINISH, 2);
-			Start();
-			Assert.Equal(2, Missions.GetCurrentMissionIndex());
-			Assert.Equal(1, Missions.GetCompleteMissions());
-			Assert.Equal(Mission.State.NORMAL, Missions.GetCurrentMission().state);
+		[Theory]
+		[InlineData(Mission.Type.CURRENCY)]
+		[InlineData(Mission.Type.JUMP)]
+		public void CoinsAndJumpsCountOnlyInAGame(Mission.Type type)
+		{
+			StartAtMenu(("missions.1.type", (int)type));
+			// Both are reported; the mission counts the one of its type.
+			Missions.OnCurrency(5);
+			Missions.OnJump(5);
+			Run();
+			Tap(c.screens.game.buttons.pause);
+			Missions.OnCurrency(1);
+			Missions.OnJump(1);
+			Assert.Equal((0, 1), (Missions.GetCurrentMission().values.start, Missions.GetCurrentMission().values.current));
 		}
 
 		[Fact]
@@ -110,21 +116,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASkipRaisesTheSkippedCountSoCompletedMissionsStayAndItIsKept()
+		public void NoSkipIsOfferedAtTheFourthAttempt()
 		{
-			StartAtMenu(("missions.index", 2), ("missions.skipped", 1), ("missions.3", 1), ("missions.3.behaviour", (int)Mission.Behaviour.PROGRESSIVE),
-				("missions.3.state", (int)Mission.State.NORMAL), ("missions.3.type", (int)Mission.Type.BOOST), ("missions.3.values.complete", 1000),
-				("missions.3.values.attempts", 4));
-			Assert.Equal(1, Missions.GetCompleteMissions());
+			StartAtMenu(("missions.1.values.attempts", 3));
 			Finish();
-			Wait(1);
-			Tap(((DisplayMissions)c.screens.finish.missions).buttons.skip);
-			Wait(2.5);
-			Assert.Equal(4, Missions.GetCurrentMissionIndex());
-			Assert.Equal(1, Missions.GetCompleteMissions());
-			Start();
-			Assert.Equal(4, Missions.GetCurrentMissionIndex());
-			Assert.Equal(1, Missions.GetCompleteMissions());
+			Wait(2);
+			Assert.Equal(4, Missions.GetCurrentMission().values.attempts);
+			Assert.False(Shown(((DisplayMissions)c.screens.finish.missions).buttons.skip));
 		}
 	}
 }

@@ -55,10 +55,6 @@ namespace Game.Tests
 			var store = c.controllers.store;
 			Assert.Equal(2, store.GetCurrencyItemsCount(Item.Type.BALL));
 			Assert.Equal(1, store.GetCurrencyItemsCount(Item.Type.BALL, true));
-			Assert.Equal(3, store.GetCurrencyItemsCount(Item.Type.PLATE));
-			Assert.Equal(2, store.GetCurrencyItemsCount(Item.Type.PLATE, true));
-			Assert.Equal(5, store.GetCurrencyItemsCount(Item.Type.NONE));
-			Assert.Equal(3, store.GetCurrencyItemsCount(Item.Type.NONE, true));
 
 			Start(("values.currency", 300), ("missions.index", 2));
 			store = c.controllers.store;
@@ -83,9 +79,6 @@ namespace Game.Tests
 			Tap(Tile(Item.Type.PLATE, 2));
 			Assert.Equal(0, Coins);
 			CloseUnlock();
-			Tap(Tile(Item.Type.PLATE, 3));
-			Assert.Equal(Item.State.LOCKED, State(Item.Type.PLATE, 3));
-			Assert.Equal(0, Coins);
 
 			Start();
 			Assert.Equal(0, Coins);

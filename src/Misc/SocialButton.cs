@@ -42,8 +42,9 @@ namespace Telretor.Application.Misc
 		protected override void OnPointerClick()
 		{
 			base.OnPointerClick();
-			// The badge being alive marks an unclaimed reward, so later taps grant nothing.
-			if (background.states.create)
+			// The badge being alive marks an unclaimed reward, and a claim under way is named, so
+			// later taps grant nothing.
+			if (background.states.create && GetTween("claim") == null)
 			{
 				background.Spawn(background.Sequence(Tweener_Color.Fade(background, 0.6, 0.0).SetEase(Ease.InElastic, 0, 0.6f)),
 					background.Sequence(Tweener_Move.MoveBy(background, 0.6, 0, 100).SetEase(Ease.InElastic, 0, 0.6f), Tweener_Misc.Finish(background, () => background.Destroy(true))));
@@ -53,7 +54,7 @@ namespace Telretor.Application.Misc
 				{
 					Storage.SetBool(this.index, true);
 					controller.popups.currency.promotion.Show(50);
-				}));
+				}), Name("claim"));
 			}
 		}
 	}

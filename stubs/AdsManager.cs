@@ -58,8 +58,6 @@ public class AdsManager
 
 	public virtual void OpenApplication(string id, string bundle) { Debug.Log("AdsManager: OpenApplication " + id + " " + bundle); }
 
-	public virtual void CopyToClipboard(string text) { Debug.Log("AdsManager: CopyToClipboard " + text); }
-
 	#endregion
 
 	#region Billing

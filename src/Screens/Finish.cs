@@ -72,6 +72,7 @@ namespace Telretor.Application.Screens {
 			// never have been created this round.
 			this.missions.Destroy(true);
 			this.score.Destroy(true);
+			this.texts.score.Destroy(true);
 			this.buttons.restart.Destroy(true);
 			this.buttons.store.Destroy(true);
 			this.buttons.more.Destroy(true);

@@ -379,7 +379,6 @@ namespace Telretor.Application.Screens
                 () =>
                 {
                     this.controller.ChangeState(Controller.State.READY, 0);
-                    AdsManager.Instance.CopyToClipboard("lkl");
                 }
             );
         }

@@ -49,11 +49,11 @@ namespace Telretor.Application.Screens {
                     index = Storage.GetInt("promotion.index", 0) + 1;
                 }
 
-                // After day 7 the count wraps to day 1 and stores 0, so the next consecutive visit
-                // reads 0 and shows day 1 again. Days 1 to 7 are stored as they are.
+                // After day 7 the count wraps to day 1, stored as such, so the next consecutive
+                // visit shows day 2. Days 1 to 7 are stored as they are.
                 if (index >= 8) {
                     index = 1;
-                    Storage.SetInt("promotion.index", 0);
+                    Storage.SetInt("promotion.index", 1);
                     Storage.Save();
                 }
                 else {

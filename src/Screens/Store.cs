@@ -95,13 +95,16 @@ namespace Telretor.Application.Screens {
                         element.SetPosition(x, y);
                         x += 220;
                         index3++;
-                        // A partly filled row does not advance y, so the next category's separator
-                        // or row starts 280 lower only when the last row was full.
                         if (index3 % 4 == 0) {
                             index3 = 0;
                             x = -330;
                             y -= 280;
                         }
+                    }
+                    // A partly filled row ends the category too, so the next separator or row
+                    // starts 280 lower.
+                    if (index3 != 0) {
+                        y -= 280;
                     }
                     index4++;
                 }

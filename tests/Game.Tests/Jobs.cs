@@ -171,6 +171,8 @@ namespace Game.Tests
 			WaitFor(Controller.State.STORE, 2);
 			Wait(1);
 			var tiles = c.screens.store.elements.GetElements().Cast<DisplayStoreElement>().ToList();
+			// A category that ends in a part row (two social balls) leaves the next one a row of its own.
+			Assert.Equal(tiles.Count, tiles.Select(tile => tile.transform.position).Distinct().Count());
 			DisplayStoreElement ball3 = tiles.First(tile => tile.GetItem().type == Item.Type.BALL && tile.GetItem().index == 3);
 			DisplayStoreElement ball5 = tiles.First(tile => tile.GetItem().type == Item.Type.BALL && tile.GetItem().index == 5);
 

@@ -29,7 +29,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, false, false, true, false }, elements.Select(element => ((Button)element).IsInteractive()));
 			Assert.Equal(1, Day(50, 5));
 			Assert.Equal(1, Day(30, 7));
-			Assert.Equal(0, PlayerPrefs.GetInt("promotion.index"));
+			Assert.Equal(1, PlayerPrefs.GetInt("promotion.index"));
 		}
 
 		[Fact]

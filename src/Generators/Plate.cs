@@ -54,7 +54,8 @@ namespace Telretor.Application.Generators
 			{
 				for (int index1 = 0; index1 < 2; index1++)
 				{
-					for (int index2 = 0; index2 < Math.Random(settings.decoration.minCount, settings.decoration.maxCount); index2++)
+					int decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount);
+					for (int index2 = 0; index2 < decorationsCount; index2++)
 					{
 						Node node = null;
 						switch (decorationsIndex)
@@ -315,7 +316,8 @@ namespace Telretor.Application.Generators
 								// spaced as in Reset.
 								for (int index2 = 0; index2 < 2; index2++)
 								{
-									for (int counters = 0; counters < Math.Random(settings.decoration.minCount, settings.decoration.maxCount); counters++)
+									int decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount);
+									for (int counters = 0; counters < decorationsCount; counters++)
 									{
 										Node node = null;
 

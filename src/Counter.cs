@@ -100,8 +100,7 @@ namespace Telretor.Application
 		/// </summary>
 		public virtual void OnScore(int value = 1)
 		{
-			Controller.State state = controller.state;
-			if(state == Controller.State.GAME)
+			if(controller.state == Controller.State.GAME)
 			{
 				values.score.current += value;
 				// The update flag makes OnBest fire once per run, on the first tick that passes

@@ -329,33 +329,33 @@ namespace Telretor.Application.Entities
 			// 12 units sets the low value, and a plate ahead of it within 12 units sets the high
 			// value, each 60 below that plate. If no plate is near, both stay at the ball's own
 			// height, so it never loses.
-			float min1 = transform.position.y;
-			float max1 = transform.position.y;
-			float i;
-			foreach(Plate i1 in controller.elements.plate.GetElements())
+			float min = transform.position.y;
+			float max = transform.position.y;
+			float threshold;
+			foreach(Plate plate in controller.elements.plate.GetElements())
 			{
-				if(i1.states.create)
+				if(plate.states.create)
 				{
-					if(transform.position.z > i1.transform.position.z)
+					if(transform.position.z > plate.transform.position.z)
 					{
-						if(transform.position.z < i1.transform.position.z + 12)
+						if(transform.position.z < plate.transform.position.z + 12)
 						{
-							min1 = (float)i1.transform.position.y - 60;
+							min = plate.transform.position.y - 60;
 							continue;
 						}
 					}
-					if(transform.position.z > i1.transform.position.z - 12)
+					if(transform.position.z > plate.transform.position.z - 12)
 					{
-						if(transform.position.z < i1.transform.position.z + 12)
+						if(transform.position.z < plate.transform.position.z + 12)
 						{
-							max1 = (float)i1.transform.position.y - 60;
+							max = plate.transform.position.y - 60;
 						}
 					}
 				}
 			}
 			// The threshold is the midpoint of the two values; for example, -70 and -50 give -60.
-			i = (min1 + max1) / 2;
-			if(transform.position.y < i)
+			threshold = (min + max) / 2;
+			if(transform.position.y < threshold)
 			{
 				controller.ChangeState(Controller.State.LOSE);
 			}

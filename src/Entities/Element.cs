@@ -167,8 +167,7 @@ namespace Telretor.Application.Entities
 			base.Update();
 			UpdateColor();
 			
-			Controller.State state = controller.state;
-			if(state == Controller.State.GAME)
+			if(controller.state == Controller.State.GAME)
 			{
 				// During a game, this destroys any element more than 100 units behind the
 				// character on Z, along with its direct Node children.

@@ -48,14 +48,14 @@ namespace Telretor.Application.Generators
 			// One decoration set is chosen per run, and Create reuses it.
 			decorationsIndex = Math.Random(1, 3);
 
-			// Fills nine rows behind the start on both sides. index1 0 is the negative-x side, and
-			// z = 22 - 28*index0 runs from -6 at row 1 to -230 at row 9.
-			for (int index0 = 1; index0 < 10; index0++)
+			// Fills nine rows behind the start on both sides. side 0 is the negative-x side, and
+			// z = 22 - 28*row runs from -6 at row 1 to -230 at row 9.
+			for (int row = 1; row < 10; row++)
 			{
-				for (int index1 = 0; index1 < 2; index1++)
+				for (int side = 0; side < 2; side++)
 				{
 					int decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount);
-					for (int index2 = 0; index2 < decorationsCount; index2++)
+					for (int number = 0; number < decorationsCount; number++)
 					{
 						Node node = null;
 						switch (decorationsIndex)
@@ -71,7 +71,7 @@ namespace Telretor.Application.Generators
 								break;
 						}
 						// Each extra decoration on a side sits space2 further out than space1.
-						node.SetPosition(((settings.decoration.space1 + index2 * settings.decoration.space2) * (index1 == 0 ? -1 : 1)), -50, 22 - 28 * index0);
+						node.SetPosition(((settings.decoration.space1 + number * settings.decoration.space2) * (side == 0 ? -1 : 1)), -50, 22 - 28 * row);
 					}
 				}
 			}
@@ -123,10 +123,10 @@ namespace Telretor.Application.Generators
 
 				// Drawn once per row, so every plate in the row moves the same way, distance and
 				// period.
-				int random = Math.Random(0, 1);
-				float random1 = Math.Random(1.0, 2.0);
-				int random2 = Math.Random(5, 10);
-				float random3 = Math.Random(0.5, 1.0);
+				int direction = Math.Random(0, 1);
+				float duration = Math.Random(1.0, 2.0);
+				int distance = Math.Random(5, 10);
+				float range = Math.Random(0.5, 1.0);
 
 				bool falling = false;
                 bool multiply = false;
@@ -143,36 +143,36 @@ namespace Telretor.Application.Generators
 					}
 				}
 
-				for (int index0 = 0; index0 < elements; index0++)
+				for (int group = 0; group < elements; group++)
 				{
 					// Boost rows use a width of 4 to 6 in place of 6; y and z give the step down
 					// and forward per plate.
 					Vector3 size = new Vector3((boost ? Math.Random(4, 6) : 6), settings.plate.size.y * 10, settings.plate.size.z * 12);
 
-					for (int index1 = 0; index1 < count; index1++)
+					for (int step = 0; step < count; step++)
 					{
 						if (settings.plate.active)
 						{
-							global::Telretor.Application.Entities.Plate plate = (global::Telretor.Application.Entities.Plate)controller.elements.plate.Create();
+							Entities.Plate plate = (Entities.Plate)controller.elements.plate.Create();
 							// Width 6 maps to scale 1 in x, and width 4 to about 0.67.
 							plate.SetScale(0.16666666666666666 * size.x, settings.plate.size.y, settings.plate.size.z);
 							plate.SetPosition(position.x, position.y, position.z);
 							plate.SetIndex(index);
 
-							// The plate slides from the cursor x to random2 units left (case 0) or
-							// right (case 1) over random1, then back with sine easing, and loops.
+							// The plate slides from the cursor x to distance units left (case 0) or
+							// right (case 1) over duration, then back with sine easing, and loops.
 							// Targets pass through Math.Range with ±space.x.
 							if (boost)
 							{
-								switch (random)
+								switch (direction)
 								{
 									case 0:
 										plate.SetPositionX(Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x));
-										plate.Sequence(plate.Move(random1, Math.Range(position.x - random2, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Move(random1, Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Loops());
+										plate.Sequence(plate.Move(duration, Math.Range(position.x - distance, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Move(duration, Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Loops());
 										break;
 									case 1:
 										plate.SetPositionX(Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x));
-										plate.Sequence(plate.Move(random1, Math.Range(position.x + random2, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Move(random1, Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Loops());
+										plate.Sequence(plate.Move(duration, Math.Range(position.x + distance, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Move(duration, Math.Range(position.x, -settings.plate.space.x, settings.plate.space.x), position.y, position.z).SetEase(Ease.InOutSine), plate.Loops());
 										break;
 								}
 							}
@@ -180,7 +180,7 @@ namespace Telretor.Application.Generators
 							// The first plate of a stack carries the colliders and the speed, and
 							// larger stacks are faster. For example, count 3 at row 50 gives 55 +
 							// 50*0.2 = 65, and the row term stops growing at row 100.
-							if (index1 == 0)
+							if (step == 0)
 							{
 								plate.EnableColliders(count);
 
@@ -213,22 +213,22 @@ namespace Telretor.Application.Generators
 							{
 								multiply = true;
 
-                                int plus_half = (index1 == 0 ? 2 : 0);
-                                int minus_half = (index1 == 0 ? 2 : 0);
-								int minus = (index1 == (count - 1) ? 8 : 0);
+                                int plus_half = (step == 0 ? 2 : 0);
+                                int minus_half = (step == 0 ? 2 : 0);
+								int minus = (step == (count - 1) ? 8 : 0);
 
                                 float offset = Math.Random(-0.2, 0.2);
 
 								// Coins sit 4 apart along the plate: z 4, 8, 12 on the first
 								// plate, 0, 4, 8, 12 on middle plates and 0, 4 on the last.
-								for (int index2 = 0; index2 < (16 - minus_half * 2 - minus); index2 += 4)
+								for (int z = 0; z < (16 - minus_half * 2 - minus); z += 4)
 								{
-									Node _node = controller.elements.coin.Create();
-									_node.SetParent(plate, false);
-									_node.SetPosition(offset, 0.5, index2 + minus_half + plus_half);
+									Node node = controller.elements.coin.Create();
+									node.SetParent(plate, false);
+									node.SetPosition(offset, 0.5, z + minus_half + plus_half);
 									// Dividing by the plate's own scale cancels it, so the coin's
 									// size doesn't depend on the plate width.
-									_node.SetScale((2.0 / (0.16666666666666666 * size.x)), (2.0 / settings.plate.size.y), (2.0 / settings.plate.size.z));
+									node.SetScale((2.0 / (0.16666666666666666 * size.x)), (2.0 / settings.plate.size.y), (2.0 / settings.plate.size.z));
 								}
 							}
 							#endregion
@@ -239,7 +239,7 @@ namespace Telretor.Application.Generators
 							{
 								// The last plate of a group carries the launch pieces and sets
 								// where the next group starts.
-								if (index1 == (count - 1))
+								if (step == (count - 1))
 								{
 									if (index == 1 || Math.Probably(40))
 									{
@@ -277,8 +277,6 @@ namespace Telretor.Application.Generators
 									// is that close to either edge, otherwise it moves to a random
 									// side through Math.Range.
 									int left = Math.Probably(50) ? -1 : 1;
-									float range = random3;
-
 									if (position.x < -settings.plate.space.x + size.x * (range))
 									{
 										position.x += size.x * range;
@@ -295,12 +293,12 @@ namespace Telretor.Application.Generators
                                     // Applies only from the third plate of a group and never on
                                     // row one. x is a random spot 1.5 in from each edge, divided
                                     // by settings.plate.size.x to give a local offset.
-                                    if (index > 1 && index1 > 1 && Math.Probably(50))
+                                    if (index > 1 && step > 1 && Math.Probably(50))
                                     {
-                                        Node _node = controller.elements.coin.Create();
-                                        _node.SetParent(plate, false);
-                                        _node.SetPosition(((Math.Random((-settings.plate.size.x / 2) + 1.5, (settings.plate.size.x / 2) - 1.5) / (settings.plate.size.x))), 0.5, 6);
-                                        _node.SetScale((2.0 / (0.16666666666666666 * size.x)), (2.0 / settings.plate.size.y), (2.0 / settings.plate.size.z));
+                                        Node node = controller.elements.coin.Create();
+                                        node.SetParent(plate, false);
+                                        node.SetPosition(((Math.Random((-settings.plate.size.x / 2) + 1.5, (settings.plate.size.x / 2) - 1.5) / (settings.plate.size.x))), 0.5, 6);
+                                        node.SetScale((2.0 / (0.16666666666666666 * size.x)), (2.0 / settings.plate.size.y), (2.0 / settings.plate.size.z));
                                     }
                                     #endregion
                                 }
@@ -314,10 +312,10 @@ namespace Telretor.Application.Generators
 							{
 								// Both sides get a random number of decorations at the cursor,
 								// spaced as in Reset.
-								for (int index2 = 0; index2 < 2; index2++)
+								for (int side = 0; side < 2; side++)
 								{
 									int decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount);
-									for (int counters = 0; counters < decorationsCount; counters++)
+									for (int number = 0; number < decorationsCount; number++)
 									{
 										Node node = null;
 
@@ -333,7 +331,7 @@ namespace Telretor.Application.Generators
 												node = controller.elements.decoration3.Create();
 												break;
 										}
-										node.SetPosition(((settings.decoration.space1 + counters * settings.decoration.space2) * (index2 == 0 ? -1 : 1)), position.y, position.z);
+										node.SetPosition(((settings.decoration.space1 + number * settings.decoration.space2) * (side == 0 ? -1 : 1)), position.y, position.z);
 									}
 								}
 							}
@@ -356,8 +354,7 @@ namespace Telretor.Application.Generators
 					// A drop lowers the next group by 100 to 300 units and restarts the cooldown.
 					if (falling)
                     {
-						float range = Math.Random(100.0, 300.0);
-						position.y -= range;
+						position.y -= Math.Random(100.0, 300.0);
 						drop = 10;
                     }
 				}

@@ -307,9 +307,9 @@ namespace Telretor.Application
 			// overload does not filter by type and does not add SELECTED items.
 			states.Add(0);
 
-			foreach(Item[][] Types in GetTypes()) {
-				foreach(Item[] Categories in Types) {
-					foreach(Item item in Categories) {
+			foreach(Item[][] types in GetTypes()) {
+				foreach(Item[] categories in types) {
+					foreach(Item item in categories) {
 						if(item.category == category) {
 							switch(item.state) {
 								case Item.State.NORMAL: { states.Add(item.index); break; }

@@ -209,7 +209,7 @@ namespace Telretor.Application.Misc
 			var goal = values.complete;
 			var games = values.games;
 			// Games left in the window, e.g. games=3 and plays=1 gives "2 GAMES LEFT".
-			var plays = values.games - values.plays;
+			var left = values.games - values.plays;
 			switch (type)
 			{
 				case Type.GAMES: return string.Format("PLAY {0} GAMES", goal);
@@ -222,7 +222,7 @@ namespace Telretor.Application.Misc
 							if (reset || state == State.COMPLETE || values.plays == 0)
 								return string.Format("COLLECT {0} GEMS IN {1} GAME{2}", goal, games, games == 1 ? string.Empty : "S");
 							else
-								return string.Format("COLLECT {0} GEMS ({1} GAME{2} LEFT)", goal, plays, plays == 1 ? string.Empty : "S");
+								return string.Format("COLLECT {0} GEMS ({1} GAME{2} LEFT)", goal, left, left == 1 ? string.Empty : "S");
 						case Behaviour.PROGRESSIVE:
 							return string.Format("COLLECT {0} GEMS", goal);
 					}
@@ -234,7 +234,7 @@ namespace Telretor.Application.Misc
 							if (reset || state == State.COMPLETE || values.plays == 0)
 								return string.Format("GET {0} POINTS IN {1} GAME{2}", goal, games, games == 1 ? string.Empty : "S");
 							else
-								return string.Format("GET {0} POINTS ({1} GAME{2} LEFT)", goal, plays, plays == 1 ? string.Empty : "S");
+								return string.Format("GET {0} POINTS ({1} GAME{2} LEFT)", goal, left, left == 1 ? string.Empty : "S");
 						case Behaviour.PROGRESSIVE:
 							return string.Format("GET {0} POINTS", goal);
 					}
@@ -246,7 +246,7 @@ namespace Telretor.Application.Misc
 							if (reset || state == State.COMPLETE || values.plays == 0)
 								return string.Format("JUMP {0} TIMES IN {1} GAME{2}", goal, games, games == 1 ? string.Empty : "S");
 							else
-								return string.Format("JUMP {0} TIMES ({1} GAME{2} LEFT)", goal, plays, plays == 1 ? string.Empty : "S");
+								return string.Format("JUMP {0} TIMES ({1} GAME{2} LEFT)", goal, left, left == 1 ? string.Empty : "S");
 						case Behaviour.PROGRESSIVE:
 							return string.Format("JUMP {0} TIMES", goal);
 					}
@@ -258,7 +258,7 @@ namespace Telretor.Application.Misc
 							if (reset || state == State.COMPLETE || values.plays == 0)
 								return string.Format("TAKE BOOST {0} TIMES IN {1} GAME{2}", goal, games, games == 1 ? string.Empty : "S");
 							else
-								return string.Format("TAKE BOOST {0} TIMES ({1} GAME{2} LEFT)", goal, plays, plays == 1 ? string.Empty : "S");
+								return string.Format("TAKE BOOST {0} TIMES ({1} GAME{2} LEFT)", goal, left, left == 1 ? string.Empty : "S");
 						case Behaviour.PROGRESSIVE:
 							return string.Format("TAKE BOOST {0} TIMES", goal);
 					}
@@ -344,21 +344,21 @@ namespace Telretor.Application.Misc
 			if (Storage.GetInt(string.Format("missions.{0}", index), 0) == 0)
 			{
 				// pegar sempre um diferente do que veio
-				bool unique = true;
-				var behaviour = State.NORMAL;
+				bool repeated = true;
+				var state = State.NORMAL;
 				// The type is drawn from Math.Random(1, 5) and cast to Type.
 				var type = Math.Random(1, 5);
-				while (unique)
+				while (repeated)
 				{
-					unique = false;
-					behaviour = State.NORMAL;
+					repeated = false;
+					state = State.NORMAL;
 					type = Math.Random(1, 5);
 					if (Storage.GetInt(string.Format("missions.{0}.type", index - 2), 0) == type)
-						unique = true; // a anterior
+						repeated = true; // a anterior
 					if (Storage.GetInt(string.Format("missions.{0}.type", index - 1), 0) == type)
-						unique = true; // a atual
+						repeated = true; // a atual
 				}
-				var behaviour2 = Behaviour.NONE;
+				var behaviour = Behaviour.NONE;
 				// The reward is drawn as a multiple of ten, e.g. 3 gives 30.
 				var currency = Math.Random(2, 5) * 10;
 				var games = 0;
@@ -366,19 +366,19 @@ namespace Telretor.Application.Misc
 				switch ((Type)type)
 				{
 					case Type.GAMES:
-						behaviour2 = Behaviour.PROGRESSIVE;
+						behaviour = Behaviour.PROGRESSIVE;
 						// Slots below 7 always get the easier, progressive goals.
 						complete = index < 7 ? 2 : Math.Random(2, 6);
 						break;
 					case Type.CURRENCY:
 						if (index < 7 || Math.Probably(50))
 						{
-							behaviour2 = Behaviour.PROGRESSIVE;
+							behaviour = Behaviour.PROGRESSIVE;
 							complete = (index < 7 ? Math.Random(1, 2) : Math.Random(1, 10)) * 10;
 						}
 						else
 						{
-							behaviour2 = Behaviour.GAMES;
+							behaviour = Behaviour.GAMES;
 							games = Math.Random(1, 5);
 							// Timed goals scale with the window length, e.g. 2 per 5 over 3 games
 							// gives 30 gems.
@@ -388,12 +388,12 @@ namespace Telretor.Application.Misc
 					case Type.SCORE:
 						if (index < 7 || Math.Probably(50))
 						{
-							behaviour2 = Behaviour.PROGRESSIVE;
+							behaviour = Behaviour.PROGRESSIVE;
 							complete = (index < 7 ? Math.Random(1, 2) : Math.Random(2, 40)) * 1000;
 						}
 						else
 						{
-							behaviour2 = Behaviour.GAMES;
+							behaviour = Behaviour.GAMES;
 							games = Math.Random(1, 5);
 							complete = Math.Random(2, 4) * 1000 * games;
 						}
@@ -401,12 +401,12 @@ namespace Telretor.Application.Misc
 					case Type.JUMP:
 						if (index < 7 || Math.Probably(50))
 						{
-							behaviour2 = Behaviour.PROGRESSIVE;
+							behaviour = Behaviour.PROGRESSIVE;
 							complete = index < 7 ? Math.Random(10, 20) : Math.Random(20, 200);
 						}
 						else
 						{
-							behaviour2 = Behaviour.GAMES;
+							behaviour = Behaviour.GAMES;
 							games = Math.Random(1, 5);
 							complete = Math.Random(20, 50) * games;
 						}
@@ -414,20 +414,19 @@ namespace Telretor.Application.Misc
 					case Type.BOOST:
 						if (index < 7 || Math.Probably(50))
 						{
-							behaviour2 = Behaviour.PROGRESSIVE;
+							behaviour = Behaviour.PROGRESSIVE;
 							complete = index < 7 ? Math.Random(5, 20) : Math.Random(10, 100);
 						}
 						else
 						{
-							behaviour2 = Behaviour.GAMES;
+							behaviour = Behaviour.GAMES;
 							games = Math.Random(1, 5);
 							complete = Math.Random(5, 10) * games;
 						}
 						break;
 				}
-				this.behaviour = behaviour2;
-				// The initial state is NORMAL, held in the variable named behaviour.
-				this.state = behaviour;
+				this.behaviour = behaviour;
+				this.state = state;
 				this.type = (Type)type;
 				values.complete = complete;
 				values.games = games;

@@ -57,8 +57,8 @@ namespace Telretor.Application.Screens {
             foreach (Item[][] types in controller.controllers.store.GetTypes()) {
                 double x = 0;
                 double y = 2670;
-                int index3 = 0;
-                int index4 = 1;
+                int column = 0;
+                int category = 1;
                 Node reference = null;
                 index++;
                 switch (index) {
@@ -76,16 +76,16 @@ namespace Telretor.Application.Screens {
                 foreach (Item[] categories in types) {
                     // Separators appear only from the third category on, and each one takes 200
                     // units of height.
-                    if (index4 > 2) {
+                    if (category > 2) {
                         DisplayStoreSeparator separator = (DisplayStoreSeparator)separators.Create();
                         separator.SetParent(reference);
-                        separator.SetCategory((Item.Category)index4);
+                        separator.SetCategory((Item.Category)category);
                         separator.SetType((Item.Type)index);
                         separator.SetPosition(0, y);
                         y -= 200;
                     }
                     x = -330;
-                    index3 = 0;
+                    column = 0;
                     // Four items per row, 220 apart, from x -330 to 330. After every fourth item y
                     // drops by 280.
                     foreach (Item item in categories) {
@@ -94,19 +94,19 @@ namespace Telretor.Application.Screens {
                         element.SetItem(item);
                         element.SetPosition(x, y);
                         x += 220;
-                        index3++;
-                        if (index3 % 4 == 0) {
-                            index3 = 0;
+                        column++;
+                        if (column % 4 == 0) {
+                            column = 0;
                             x = -330;
                             y -= 280;
                         }
                     }
                     // A partly filled row ends the category too, so the next separator or row
                     // starts 280 lower.
-                    if (index3 != 0) {
+                    if (column != 0) {
                         y -= 280;
                     }
-                    index4++;
+                    category++;
                 }
             }
         }

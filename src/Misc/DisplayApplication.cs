@@ -25,7 +25,7 @@ namespace Telretor.Application.Misc
 		{
 			base.OnCreate();
 
-			global::Telretor.Application.ControllerApplications.Structure.Application application = controller.controllers.applications.GetApplication();
+			ControllerApplications.Structure.Application application = controller.controllers.applications.GetApplication();
 
 			id = application.id;
 			name = application.name;
@@ -45,7 +45,7 @@ namespace Telretor.Application.Misc
         {
 			base.OnPointerClick();
 
-			global::AdsManager.Instance.OpenApplication(id, bundle);
+			AdsManager.Instance.OpenApplication(id, bundle);
 		}
 
 	}

@@ -11,7 +11,7 @@ namespace Telretor.Application.Misc
     /// </summary>
     public class DisplayMissionsProgress : Entity
     {
-        [UnityEngine.HeaderAttribute("DisplayMissionsProgress references")]
+        [UnityEngine.Header("DisplayMissionsProgress references")]
         public Text text;
 
         public Node background;
@@ -25,39 +25,34 @@ namespace Telretor.Application.Misc
             double complete = this.controller.controllers.mission.GetCurrentMission().values.complete;
             // Fill fraction before this run. Example: start 30, complete 100 gives 0.3. A complete
             // of zero gives infinity or NaN.
-            double map = start / complete;
+            Node_Progress.SetProgress(this.foreground, start / complete);
 
-            Node_Progress.SetProgress(this.foreground, map);
-
-            double from = this.controller.controllers.mission.GetCurrentMission().values.start;
             // Target is start plus this run's gain. Example: start 30, current 20 animates toward
             // 50.
             double to = this.controller.controllers.mission.GetCurrentMission().values.start + this.controller.controllers.mission.GetCurrentMission().values.current;
-            double compare = this.controller.controllers.mission.GetCurrentMission().values.complete;
             // When the mission is not reset, the bar fills toward the new total; otherwise it
             // drains to zero.
             if (this.controller.controllers.mission.GetCurrentMission().reset == false)
             {
-                // Example: to 50, compare 100 gives a bar target of 0.5. This is not capped, so a
+                // Example: to 50, complete 100 gives a bar target of 0.5. This is not capped, so a
                 // total above complete asks for a fill above 1.
-                double change = to / compare;
                 this.foreground.Spawn(
                     this.foreground.Sequence(
                         Tweener_Delay.Delay(this.foreground, 0.5),
-                        Tweener_Progress.Progress(this.foreground, 1.0, change).SetEase(Ease.InOutSine)
+                        Tweener_Progress.Progress(this.foreground, 1.0, to / complete).SetEase(Ease.InOutSine)
                     ),
                     this.foreground.Sequence(
                         Tweener_Delay.Delay(this.foreground, 0.5),
                         Tweener_Misc.Finish(this.foreground, () =>
                         {
-                            // The counter text runs from "from" to "to" over one second after the
+                            // The counter text runs from start to "to" over one second after the
                             // same 0.5 delay, so the number and the bar move together.
                             DOTween.To((float value) =>
                             {
                                 // The value is truncated by the int cast, so the text reaches "to"
                                 // only at the tween's final step.
-                                this.text.SetData(new int[] { (int)value, (int)compare });
-                            }, (float)from, (float)to, 1f).SetEase(Ease.InOutSine);
+                                this.text.SetData(new int[] { (int)value, (int)complete });
+                            }, (float)start, (float)to, 1f).SetEase(Ease.InOutSine);
                         })
                     )
                 );
@@ -78,7 +73,7 @@ namespace Telretor.Application.Misc
                             DOTween.To((float value) =>
                             {
                                 this.text.SetData(new int[] { (int)value, this.controller.controllers.mission.GetCurrentMission().values.complete });
-                            }, (float)from, (float)0.0, 1f).SetEase(Ease.InOutSine);
+                            }, (float)start, 0f, 1f).SetEase(Ease.InOutSine);
                         })
                     )
                 );

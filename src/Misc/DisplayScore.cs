@@ -11,7 +11,7 @@ namespace Telretor.Application.Misc
     /// </summary>
     public class DisplayScore : Entity
     {
-        [UnityEngine.HeaderAttribute("DisplayScore references")]
+        [UnityEngine.Header("DisplayScore references")]
         public Node icon;
 
         public Text text;

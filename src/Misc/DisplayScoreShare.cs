@@ -9,7 +9,7 @@ namespace Telretor.Application.Misc
     /// </summary>
     public class DisplayScoreShare : Entity
     {
-        [UnityEngine.HeaderAttribute("DisplayScore references")]
+        [UnityEngine.Header("DisplayScoreShare references")]
         public Node icon;
 
         public Text text;

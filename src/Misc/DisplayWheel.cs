@@ -7,7 +7,6 @@ using Telretor;
 using Telretor.Audio;
 
 using Telretor.Entities;
-using Telretor.Application.Misc;
 
 using Telretor.Application;
 using Telretor.Application.Entities;
@@ -43,10 +42,10 @@ namespace Telretor.Application.Misc {
 		//////
 
 
-		[Header("WheelDisplay references")]
+		[Header("DisplayWheel references")]
 		public Node background;
 
-		[Header("WheelDisplay references")]
+		[Header("DisplayWheel references")]
 		public List<DisplayWheelElement> elements;
 
 
@@ -70,10 +69,10 @@ namespace Telretor.Application.Misc {
 					// The angle is drawn in degrees (0 to 360) but passed to Cos and Sin as given.
 					// The distance is up to 400 units from the centre.
 					WheelParticle particle = (WheelParticle) controller.elements.wheelParticle.Create();
-					float radians = Math.Random(0.0f, 360.0f);
+					float angle = Math.Random(0.0f, 360.0f);
 					float distance = Math.Random(0.0f, 400.0f);
-					double x = Math.Cos(radians) * distance;
-					double y = Math.Sin(radians) * distance;
+					double x = Math.Cos(angle) * distance;
+					double y = Math.Sin(angle) * distance;
 
 					particle.SetParent(this);
 					particle.SetSprite();

@@ -3,7 +3,6 @@ using UnityEngine;
 using Telretor;
 
 using Telretor.Entities;
-using Telretor.Application.Misc;
 
 using Telretor.Application;
 using Telretor.Application.Entities;

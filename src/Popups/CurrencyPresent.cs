@@ -101,7 +101,7 @@ namespace Telretor.Application.Popups
                             // Spawns 100 coins scattered over an 800 by 1200 area around the
                             // background's origin; each one pops in, waits, then falls 200 to 400
                             // units while fading and destroys itself.
-                            for (int a = 0; a < 100; a++)
+                            for (int i = 0; i < 100; i++)
                             {
                                 var element = controller.elements.currency.Create();
 

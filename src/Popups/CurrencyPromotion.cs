@@ -83,7 +83,7 @@ namespace Telretor.Application.Popups
                         {
                             // Spawns 100 coins scattered over an 800 by 1200 area; each pops in,
                             // falls 200 to 400 units, fades, and destroys itself.
-                            for (int a = 0; a < 100; a++)
+                            for (int i = 0; i < 100; i++)
                             {
                                 var element = controller.elements.currency.Create();
 

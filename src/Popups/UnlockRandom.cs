@@ -35,7 +35,7 @@ namespace Telretor.Application.Popups
         public Node element1;
         public Node element2;
         
-        [Header("UnlockIndex audio references")]
+        [Header("UnlockRandom audio references")]
         public Audio audio;
         
         [Serializable]

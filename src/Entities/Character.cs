@@ -115,11 +115,11 @@ namespace Telretor.Application.Entities
 			OnGround(true);
 			// Stops the tweens on every live plate that shares this plate's index, so that plate
 			// group stays still once the ball lands on it.
-			foreach(Plate i in controller.elements.plate.GetElements())
+			foreach(Plate element in controller.elements.plate.GetElements())
 			{
-				if(i.states.create && i.GetIndex() == plate.GetIndex())
+				if(element.states.create && element.GetIndex() == plate.GetIndex())
 				{
-					i.StopTweens();
+					element.StopTweens();
 				}
 			}
 			controller.counter.OnTimeFinish();

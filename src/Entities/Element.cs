@@ -173,9 +173,9 @@ namespace Telretor.Application.Entities
 				// character on Z, along with its direct Node children.
 				if(transform.position.z < controller.character.transform.position.z - 100)
 				{
-					foreach(Transform i in transform)
+					foreach(Transform child in transform)
 					{
-						Node node = i.GetComponent<Node>();
+						Node node = child.GetComponent<Node>();
 						if(node != null)
 						{
 							node.Destroy();

@@ -59,9 +59,9 @@ namespace Telretor.Application.Misc
 			switch (this.state)
 			{
 				case State.SELECTED:
-					foreach (Item[][] items in controller.controllers.store.GetTypes())
-						foreach (Item[] itemsType in items)
-							foreach (Item item in itemsType)
+					foreach (Item[][] types in controller.controllers.store.GetTypes())
+						foreach (Item[] categories in types)
+							foreach (Item item in categories)
 								if (item.type == this.type)
 									switch (item.state)
 									{
